@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vuforia
+{
+// This component is deprecated and exists purely to support uses of this class in users' projects.
+// Please use VideoBackgroundAbstractBehaviour going forwards.
+[RequireComponent(typeof(Camera))]
+public class VideoBackgroundBehaviour : VideoBackgroundAbstractBehaviour
+{
+}
+}
