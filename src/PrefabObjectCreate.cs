@@ -1,4 +1,5 @@
 using UnityEngine;
+using SolraTec;
 using System.Collections.Generic;
 
 public class PrefabObjectCreate : MonoBehaviour {

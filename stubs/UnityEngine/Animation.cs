@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine (UnityEngine.dll): legacy Animation, AnimationClip and
+// AnimationState, AudioSource and AudioClip. Nothing moves or sounds: clips only keep time, which
+// the player loop advances each frame.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public sealed class AnimationClip : Object
+    {
+        /// <summary>Seconds; from the clip's asset, 1 for a blank placeholder.</summary>
+        public float length = 1f;
+    }
+
+    public sealed class AnimationState
+    {
+        internal AnimationClip clip;
+        internal bool playing;
+        public string name { get; internal set; }
+        public float time { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public float length { get { return clip.length; } }
+        public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 0; } set { time = value * clip.length; } }
+        public bool enabled { get { return playing; } }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        WrapMode mode;
+        public AnimationClip clip { get; set; }
+        public WrapMode wrapMode { get { return mode; } set { mode = value; foreach (AnimationState s in states.Values) s.wrapMode = value; } }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            states[newName] = new AnimationState { clip = clip, name = newName, wrapMode = mode };
+        }
+        public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }
+        public int GetClipCount() { return states.Count; }
+        public bool isPlaying { get { return states.Values.Any(s => s.playing); } }
+        public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
+
+        public bool Play() { return clip != null && Play(states.FirstOrDefault(p => p.Value.clip == clip).Key ?? AddDefault()); }
+        string AddDefault() { AddClip(clip, clip.name); return clip.name; }
+        /// <summary>Plays the named clip from its start and stops the others.</summary>
+        public bool Play(string animation)
+        {
+            AnimationState s = this[animation];
+            if (s == null) { Debug.Log("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
+            foreach (AnimationState other in states.Values) other.playing = false;
+            s.playing = true;
+            s.time = 0;
+            return true;
+        }
+        /// <summary>No blending here: the clip simply takes over.</summary>
+        public void CrossFade(string animation) { Play(animation); }
+        public void Stop() { foreach (AnimationState s in states.Values) { s.playing = false; s.time = 0; } }
+        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = false; s.time = 0; } }
+
+        internal void Advance(float dt)
+        {
+            if (!enabled) return;
+            foreach (AnimationState s in states.Values.Where(s => s.playing))
+            {
+                s.time += dt;
+                if (s.time >= s.clip.length && (s.wrapMode == WrapMode.Once || s.wrapMode == WrapMode.Default)) { s.playing = false; s.time = 0; }
+            }
+        }
+        internal override void OnCloned()
+        {
+            states = states.ToDictionary(p => p.Key, p => new AnimationState { clip = p.Value.clip, name = p.Key, wrapMode = p.Value.wrapMode });
+        }
+    }
+
+    public sealed class AudioClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        float played;
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool isPlaying { get; private set; }
+        public void Play() { if (clip != null) { isPlaying = true; played = 0; } }
+        public void Stop() { isPlaying = false; played = 0; }
+        internal void Advance(float dt)
+        {
+            if (!isPlaying || clip == null) return;
+            played += dt;
+            if (!loop && played >= clip.length) Stop();
+        }
+    }
+}
