@@ -21,7 +21,7 @@ namespace Host
             "foot_heel_behind_left", "foot_heel_behind_right",
         };
         /// <summary>Vertices of the placeholder meshes: the skin has as many as the code indexes.</summary>
-        public const int SkinVertices = 7000, PartVertices = 500;
+        public const int SkinVertices = 6700, PartVertices = 8;
 
         /// <summary>Registers the levels with the player.</summary>
         public static void Register()
