@@ -21,5 +21,21 @@ namespace Tests
             Engine.Step(2);
             Assert.Single(Player.Calls("StartAPPFinishFromUnity3D"));
         }
+
+        [Fact]
+        public void ModelAndReceiveMessagesKeepOneInstanceEach()
+        {
+            Player.Launch();
+            GameObject model = Loading.GoModel, receiver = ReceiveMessages.InstanceRM.gameObject;
+            GameObject model2 = new GameObject("Model"), receiver2 = new GameObject("ReceiveMessages");
+            model2.AddComponent<Model>();
+            receiver2.AddComponent<ReceiveMessages>();
+            Engine.Step();
+            Assert.True(model2 == null && receiver2 == null);
+            Phone.Do("functionName=ChangeScene;SceneName=class_ar");
+            Engine.Step(2);
+            Assert.Same(model, GameObject.Find("Model"));
+            Assert.Same(receiver, GameObject.Find("ReceiveMessages"));
+        }
     }
 }

@@ -83,6 +83,7 @@ namespace SolraTec
         {
             if ( CreateCloth.currentModle != null )
             {
+                Loading.GoModel.SetActive( false );
             }
         }
         #endregion 改变模型外观 更换外观
