@@ -73,7 +73,8 @@ namespace Host
             BuildSex("Male", "B_head", model.transform);
             GameObject receiver = Make("ReceiveMessages");
             receiver.AddComponent<ReceiveMessages>();
-            receiver.AddComponent<MorphTargets>();
+            // The scene holds the public list empty, as Unity's serializer gives it.
+            receiver.AddComponent<MorphTargets>().attributes = new System.Collections.Generic.List<string>();
             receiver.AddComponent<CreateCloth>();
         }
 

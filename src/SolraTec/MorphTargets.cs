@@ -692,9 +692,9 @@ namespace SolraTec
         }
 
 		private void ResetFaceSkin(){
-			// Normals are only recalculated in the class_face scene, where an object named "skin"
-			// is expected to carry a SkinnedMeshRenderer.
-			string levelName = Application.loadedLevelName;
+			// Normals are only recalculated in the class_face view (level class_cloth, told apart
+			// by SceneSwitchingS.changeSceneName), where "skin" carries a SkinnedMeshRenderer.
+			string levelName = SceneSwitchingS.changeSceneName;
 			if( levelName == "class_face" ){
 				
 				GameObject skin = GameObject.Find( "skin" );
