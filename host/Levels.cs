@@ -127,7 +127,7 @@ namespace Host
             GameObject arCamera = Make("ARCamera");
             arCamera.AddComponent<QCARBehaviour>();
             ReceiveAR receiver = arCamera.AddComponent<ReceiveAR>();
-            receiver.createThis = Enumerable.Range(0, 6).Select(i => Engine.AsPrefab(new GameObject("Effect_" + i))).ToArray();
+            receiver.createThis = Enumerable.Range(0, 11).Select(i => Engine.AsPrefab(new GameObject("Effect_" + i))).ToArray();
             Eye("Camera", "MainCamera", arCamera.transform);
             Make("Effects");
             foreach (string marker in new[] { "001", "002", "003", "004", "005" })

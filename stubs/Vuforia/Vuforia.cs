@@ -107,9 +107,10 @@ namespace Vuforia
     {
         public enum FocusMode { FOCUS_MODE_NORMAL = -1, FOCUS_MODE_CONTINUOUSAUTO = 0, FOCUS_MODE_TRIGGERAUTO = 1, FOCUS_MODE_INFINITY = 2, FOCUS_MODE_MACRO = 3 }
         public static CameraDevice Instance { get; } = new PhoneCamera();
-        /// <summary>The last focus mode set, if any.</summary>
-        public FocusMode? CurrentFocusMode { get; private set; }
-        public bool SetFocusMode(FocusMode mode) { CurrentFocusMode = mode; return true; }
+        static FocusMode? focusMode;
+        /// <summary>The last focus mode set, if any (one camera on the phone).</summary>
+        public FocusMode? CurrentFocusMode { get { return focusMode; } }
+        public bool SetFocusMode(FocusMode mode) { focusMode = mode; return true; }
         sealed class PhoneCamera : CameraDevice { }
     }
 }
