@@ -12,7 +12,7 @@ public class TouchDetect : MonoBehaviour
 
     public static int intCountM;
     public static int intCountF;
-    public static string annimaitonNames = string.Empty;
+    public static string annimaitonNames { get { return AnimatorPlay.annimaitonNames; } set { AnimatorPlay.annimaitonNames = value; } }
     public static string musicNames = string.Empty;
 
     private void OnGUI()

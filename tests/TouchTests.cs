@@ -120,6 +120,7 @@ namespace Tests
             Assert.Equal(4, TouchDetect.intCountF);
             Phone.Do("tap 512 384");
             Assert.True(body.IsPlaying("Female_Touch_yundao"));
+            Assert.Equal("Female_Touch_yundao", AnimatorPlay.annimaitonNames);   // the AR clip it tracks
             Assert.Equal("Female_XiangJiaoPi", audio.SoundAR.clip.name);
             Assert.Equal(0, TouchDetect.intCountF);
             Assert.Equal(0, TouchDetect.intCountM);
