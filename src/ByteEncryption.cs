@@ -62,7 +62,7 @@ public class ByteEncryption {
 			byte[] fromEncrypt=new byte[EncryptedDataArray.Length];
 
 			// 从加密流读取解密的字节，并将这些字节放置在 fromEncrypt 中
-			csDecrypt.Read(fromEncrypt, 0, fromEncrypt.Length);
+			csDecrypt.ReadAtLeast(fromEncrypt, fromEncrypt.Length, false);
 			msDecrypt.Close();
 			csDecrypt.Close();
 			return fromEncrypt;
