@@ -86,8 +86,14 @@ namespace Tests
             Phone.Do("functionName=ChangeScene;SceneName=class_cloth");
             Engine.Step(2);
             TouchTests.Wear("Male", "coat");
-            Assert.Matches("^Male_[1-8]$", Audio().SoundCloths.clip.name);
+            Assert.Matches("^Male_[1-7]$", Audio().SoundCloths.clip.name);
             Assert.True(Audio().SoundCloths.isPlaying);
+            for (int i = 0; i < 100; i++)                // male lines are 1 to 7: an 8 is said as 7
+            {
+                Audio().SoundCloths.Stop();
+                new MusicPlayer().MusicForCloths(Loading.GoMale);
+                Assert.True(Audio().SoundCloths.isPlaying);
+            }
         }
 
         [Fact]

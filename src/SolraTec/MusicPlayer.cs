@@ -156,14 +156,14 @@ namespace SolraTec
                             // A new Random is made on each call. Calls made very close together
                             // can get the same seed and pick the same line.
                             System.Random r = new System.Random();
-                            // The upper bound is exclusive, so this gives 1 to 8. For "Man", 8 is
+                            // The upper bound is exclusive, so this gives 1 to 8. For "Male", 8 is
                             // folded into 7 below, so male lines use 1 to 7 and 7 comes up twice
                             // as often.
                             int randomNumber = r.Next(1, 9);
                             string clothsAnimatorName = obj.name + "_" + randomNumber;
-                            if (clothsAnimatorName == "Man_8")
+                            if (clothsAnimatorName == "Male_8")
                             {
-                                clothsAnimatorName = "Man_7";
+                                clothsAnimatorName = "Male_7";
                             }
                             MusicPlayer mp = (MusicPlayer)GameObject.Find("Audio").GetComponent(typeof(MusicPlayer));
                             AudioFilePlay(mp.SoundCloths, clothsAnimatorName, false);
