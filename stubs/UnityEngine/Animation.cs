@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
     public sealed class AnimationClip : Object
     {
@@ -22,7 +22,7 @@ namespace UnityEngine
         public float time { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 0; } set { time = value * clip.length; } }
+        public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 0; } }
         public bool enabled { get { return playing; } }
     }
 
@@ -38,12 +38,9 @@ namespace UnityEngine
             states[newName] = new AnimationState { clip = clip, name = newName, wrapMode = mode };
         }
         public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }
-        public int GetClipCount() { return states.Count; }
         public bool isPlaying { get { return states.Values.Any(s => s.playing); } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
-        public bool Play() { return clip != null && Play(states.FirstOrDefault(p => p.Value.clip == clip).Key ?? AddDefault()); }
-        string AddDefault() { AddClip(clip, clip.name); return clip.name; }
         /// <summary>Plays the named clip from its start and stops the others.</summary>
         public bool Play(string animation)
         {
@@ -57,7 +54,6 @@ namespace UnityEngine
         /// <summary>No blending here: the clip simply takes over.</summary>
         public void CrossFade(string animation) { Play(animation); }
         public void Stop() { foreach (AnimationState s in states.Values) { s.playing = false; s.time = 0; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = false; s.time = 0; } }
 
         internal void Advance(float dt)
         {
@@ -85,7 +81,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { if (clip != null) { isPlaying = true; played = 0; } }
         public void Stop() { isPlaying = false; played = 0; }

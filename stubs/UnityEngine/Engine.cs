@@ -177,7 +177,6 @@ namespace UnityEngine
             Advance(c);
             return c;
         }
-        internal static void StopCoroutines(MonoBehaviour owner) { foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner)) c.done = true; }
 
         static void Advance(Coroutine c)
         {

@@ -39,7 +39,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return current[index]; }
         public static Vector3 mousePosition { get { return current.Length > 0 ? (Vector3)current[0].position : Vector3.zero; } }
         public static bool GetMouseButton(int button) { return button == 0 && current.Any(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled); }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && current.Any(t => t.phase == TouchPhase.Began); }
         /// <summary>"Mouse X"/"Mouse Y": the first touch's movement, at Unity's default sensitivity 0.1.</summary>
         public static float GetAxis(string axisName)
         {
@@ -102,7 +101,6 @@ namespace UnityEngine
         {
             Engine.Drawn.Add(new KeyValuePair<Rect, Texture>(new Rect(position.x + offset.x, position.y + offset.y, position.width, position.height), image));
         }
-        public static bool Button(Rect position, string text) { return Clicked(position); }
         /// <summary>True on every frame the rect is held.</summary>
         public static bool RepeatButton(Rect position, string text, GUIStyle style) { return Input.GetMouseButton(0) && Inside(position); }
     }

@@ -81,7 +81,6 @@ namespace UnityEngine
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -121,7 +120,6 @@ namespace UnityEngine
         {
             return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
-        public bool CompareTag(string t) { return tag == t; }
     }
 
     public class Component : Object
@@ -135,7 +133,6 @@ namespace UnityEngine
         public Renderer renderer { get { return owner.renderer; } }
         public Camera camera { get { return owner.camera; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
-        public Collider collider { get { return owner.collider; } }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return owner.GetComponentsInChildren<T>(includeInactive); }
@@ -164,8 +161,6 @@ namespace UnityEngine
                 position = p; rotation = r;
             }
         }
-        public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
@@ -181,7 +176,6 @@ namespace UnityEngine
             set { Quaternion v = value.Normalized(); localRot = parentTransform == null ? v : (Quaternion.Inverse(parentTransform.rotation) * v).Normalized(); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
@@ -211,7 +205,6 @@ namespace UnityEngine
         internal bool awoken, started;
         public static void print(object message) { Debug.Log(message); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public sealed class Coroutine

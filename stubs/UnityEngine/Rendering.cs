@@ -76,7 +76,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public sealed class Mesh : Object
@@ -88,7 +87,6 @@ namespace UnityEngine
         public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
         public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
         public int vertexCount { get { return verts.Length; } }
-        public int subMeshCount { get { return 1; } }
         /// <summary>Area-weighted face normals of the triangles; a vertex on no triangle gets zero.</summary>
         public void RecalculateNormals()
         {
@@ -109,7 +107,7 @@ namespace UnityEngine
         public int width { get; protected set; }
         public int height { get; protected set; }
     }
-    public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA32 = 4 }
+    public enum TextureFormat { ARGB32 = 5 }
 
     public sealed class Texture2D : Texture
     {
