@@ -116,7 +116,10 @@ namespace UnityEngine
                      .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == argCount);
             return methods[(type, name + argCount)] = m;
         }
-        internal static void LogException(Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+        internal static void LogException(Exception e)
+        {
+            Debug.Log(e.GetType().Name + ": " + e.Message + (e.TargetSite == null ? "" : " (at " + e.TargetSite.DeclaringType?.Name + "." + e.TargetSite.Name + ")"));
+        }
 
         /// <summary>UnitySendMessage: calls the method on every script of the active object so named.</summary>
         public static void SendMessage(string objectName, string method, string arg)

@@ -36,7 +36,7 @@ namespace Vuforia
             foreach (ITrackableEventHandler handler in handlers.ToArray())
             {
                 try { handler.OnTrackableStateChanged(previous, newStatus); }
-                catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+                catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message); }
             }
         }
     }
