@@ -14,13 +14,10 @@ namespace Tests
         static GameObject EnterAr(string sex = null)
         {
             Player.Launch();
-            Phone.Do("functionName=ChangeScene;SceneName=class_ar");
-            Engine.Step(2);
+            Player.Scene("class_ar");
             if (sex == null) return null;
-            string json = Path.Combine(Player.Folder(), "model.json");
-            File.WriteAllText(json, "{\"modelGender\":\"" + sex + "\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
-            Phone.Do("functionName=ChangeCloth;fileContent=" + json + ";clothsName=all");
-            Engine.Step(40);
+            Player.Wear(sex);
+            Engine.Step(38);
             Assert.Single(Player.Calls("ChangeClothFinishFromUnity3D"));
             return CreateCloth.currentModle;
         }

@@ -24,7 +24,6 @@ namespace Tests
                 Bundles.Plain(Path.Combine(dir, clip + ".unity3d"), (clip + ".anim", clip.Contains("Dress") ? "100" : ""));
         }
 
-        static void View(string scene) { Phone.Do("functionName=ChangeScene;SceneName=" + scene); Engine.Step(2); }
 
         /// <summary>Writes the JSON and the dress bundles (clothes "file:mask", attachments "@file") and sends ChangeCloth.</summary>
         void Dress(string sex, string clothsName, string head, params string[] items)
@@ -58,7 +57,7 @@ namespace Tests
         [Fact]
         public void ChangeClothDressesTheModelFromEncryptedBundlesThenAnimatesSpeaksAndTellsTheActivity()
         {
-            View("class_cloth");
+            Player.Scene("class_cloth");
             Dress("Female", "coat", "", "coat1");
             Assert.True(Loading.GoFemale.activeSelf);
             Assert.False(Loading.GoMale.activeSelf);
@@ -76,7 +75,7 @@ namespace Tests
         [Fact]
         public void ANewOutfitKeepsWornItemsDestroysDroppedOnesAndASexChangeRebuildsAll()
         {
-            View("class_cloth");
+            Player.Scene("class_cloth");
             Dress("Female", "all", "", "coat1", "pants1");
             GameObject coat = GameObject.Find("coat1"), clothes = GameObject.Find("ClothsObject");
             Dress("Female", "shoe", "", "coat1", "shoe1");
@@ -95,7 +94,7 @@ namespace Tests
         [Fact]
         public void DisplayConfigsAndIntoTheBodyMaskWithUnderwearTextureAndNormals()
         {
-            View("class_cloth");
+            Player.Scene("class_cloth");
             // The coat hides part 1 (neck), the pants part 13 (hip_top); underwear codes 10 and 01.
             Dress("Female", "all", "", "coat1:0111111111111111111111,10,1", "pants1:1111111111110111111111,01,1");
             Assert.False(Part("neck").activeSelf);
@@ -124,7 +123,7 @@ namespace Tests
                 }
             using (FileStream jpg = File.Create(head + "skinImg.jpg"))
                 new StbImageWriteSharp.ImageWriter().WriteJpg(new byte[3 * 2 * 3], 3, 2, StbImageWriteSharp.ColorComponents.RedGreenBlue, jpg, 90);
-            View("class_cloth");
+            Player.Scene("class_cloth");
             Dress("Female", "all", head, "@G_hairstyle_01");
             Assert.All(Levels.HeadParts, p => Assert.Equal(new Vector3(1, 0.5f, 10), MeshOf(p).vertices[0]));
             Assert.Equal(3, GameObject.Find("skin").GetComponent<SkinnedMeshRenderer>().material.mainTexture.width);
@@ -137,7 +136,7 @@ namespace Tests
         [Fact]
         public void IdleInTheClothViewBreathesAndPlaysTheDressClipsAt300_900_1500ThenWraps()
         {
-            View("class_cloth");
+            Player.Scene("class_cloth");
             Dress("Female", "all", "", "coat1");
             Assert.True(Plays("Girl_Anim_Standby_Tpose"));
             Assert.InRange(Until(() => Plays("Girl_Anim_Standby_Breath")), 1, 40);
@@ -151,7 +150,7 @@ namespace Tests
         [Fact]
         public void IdleInTheFaceViewOnlyBreathes()
         {
-            View("class_face");
+            Player.Scene("class_face");
             Dress("Female", "all", "", "coat1");
             Engine.Step(400);
             Assert.True(Plays("Girl_Anim_Standby_Breath"));
@@ -161,7 +160,7 @@ namespace Tests
         [Fact]
         public void AMissingJsonOrAnUnreadableBundleStopsQuietlyAndLaterCommandsWork()
         {
-            View("class_cloth");
+            Player.Scene("class_cloth");
             Phone.Do("functionName=ChangeCloth;clothsName=all;fileContent=" + dir + "/none.json");
             Assert.Contains("log.GetJsonInfo_Error_Path=" + dir + "/none.json", Engine.Log);
             Dress("Female", "all", "", dir + "/missing/gone.unity3d");

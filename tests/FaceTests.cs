@@ -1,5 +1,4 @@
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using Host;
 using SolraTec;
@@ -27,26 +26,11 @@ namespace Tests
             return path;
         }
 
-        /// <summary>A bundle in the stand-in format holding one clip of the given length.</summary>
-        static void Bundle(string path, string clip, float seconds)
-        {
-            using (ZipArchive zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create))
-            using (StreamWriter w = new StreamWriter(zip.CreateEntry(clip + ".anim").Open()))
-                w.Write(seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
-
         static string Write(string dir, string name, string text)
         {
             string path = Path.Combine(dir, name);
             File.WriteAllText(path, text);
             return path;
-        }
-
-        /// <summary>The female model worn with no clothes; clothsName picks the clothes clip.</summary>
-        static void Wear(string dir, string clothsName)
-        {
-            string json = Write(dir, "model.json", "{\"modelGender\":\"Female\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
-            Phone.Do("functionName=ChangeCloth;fileContent=" + json + ";clothsName=" + clothsName);
         }
 
         /// <summary>A face-capture file for CallFace: one face with its eye and teeth values.</summary>
@@ -70,8 +54,7 @@ namespace Tests
         static void FaceView()
         {
             Player.Launch();
-            Phone.Do("functionName=ChangeScene;SceneName=class_face");
-            Engine.Step(2);
+            Player.Scene("class_face");
         }
 
         [Fact]
@@ -79,7 +62,7 @@ namespace Tests
         {
             FaceView();
             string dir = Player.Folder();
-            Wear(dir, "all");
+            Player.Wear("Female", "all");
             // One triangle on the placeholder skin, so that its normal follows the morphed vertices.
             Head("skin").triangles = new[] { 0, 2, 1 };
             CallFace(dir, "Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0), new Vector3(0, 1, 0)), "0.75", "1");
@@ -97,7 +80,7 @@ namespace Tests
         {
             Player.Launch();
             string dir = Player.Folder();
-            Wear(dir, "all");
+            Player.Wear("Female", "all");
             Vector3[] normals = Head("skin").normals;
             CallFace(dir, "Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0)), "0", "0");
             Assert.Equal(new Vector3(1, 0, 0), Head("skin").vertices[1]);
@@ -117,7 +100,7 @@ namespace Tests
         {
             Player.Launch();
             string dir = Player.Folder();
-            Wear(dir, "all");
+            Player.Wear("Female", "all");
             var source = Levels.HeadParts.ToDictionary(p => p, p => Head(p).normals);
             CallFace(dir, "Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0)), "0.75", "1");
             Phone.Do("functionName=ResetCallFace");
@@ -133,10 +116,10 @@ namespace Tests
         {
             FaceView();
             string dir = Player.Folder();
-            Bundle(Path.Combine(dir, "Girl_Anim_Dress_Coat.unity3d"), "Girl_Anim_Dress_Coat", 1);
+            Bundles.Plain(Path.Combine(dir, "Girl_Anim_Dress_Coat.unity3d"), ("Girl_Anim_Dress_Coat.anim", "1"));
             AnimFace(dir, Morph(dir, "smile", 1, new Vector3(0, 1, 0)), "0.5", "");
             Assert.Equal(dir + "/", ReceiveMessages.standbyPath);
-            Wear(dir, "coat");
+            Player.Wear("Female", "coat");
             Engine.Step(2);
             Assert.True(Loading.GoFemale.animation.IsPlaying("Girl_Anim_Dress_Coat"));
             Assert.Equal(new Vector3(0, 0.5f, 0), Head("skin").vertices[1]);
@@ -147,13 +130,13 @@ namespace Tests
         {
             FaceView();
             string dir = Player.Folder();
-            Bundle(Path.Combine(dir, "Girl_Anim_Dress_Coat.unity3d"), "Girl_Anim_Dress_Coat", 1);
-            Bundle(Path.Combine(dir, "Girl_Anim_Standby_Breath.unity3d"), "Girl_Anim_Standby_Breath", 0.2f);
+            Bundles.Plain(Path.Combine(dir, "Girl_Anim_Dress_Coat.unity3d"), ("Girl_Anim_Dress_Coat.anim", "1"));
+            Bundles.Plain(Path.Combine(dir, "Girl_Anim_Standby_Breath.unity3d"), ("Girl_Anim_Standby_Breath.anim", "0.2"));
             float[] values = Enumerable.Range(0, 10).Select(i => i / 10f).ToArray();
             string frames = string.Join("\n", values);
             string expressions = Write(dir, "expressions.txt", "2\nGirl_Anim_Dress_Coat\n10\n1\nSkin_Smile_G\n" + frames + "\nGirl_Anim_Standby_Breath\n10\n1\nSkin_Smile_G\n" + frames + "\n");
             AnimFace(dir, Morph(dir, "smile", 1, new Vector3(0, 1, 0)), "0", expressions);
-            Wear(dir, "coat");
+            Player.Wear("Female", "coat");
             Engine.Step(10);
             Assert.Equal("Girl_Anim_Dress_Coat", AnimatorPlay.annimaitonNames);
             float first = Head("skin").vertices[1].y;
@@ -186,8 +169,8 @@ namespace Tests
         {
             Player.Launch();
             string dir = Player.Folder();
-            Wear(dir, "all");
-            Bundle(Path.Combine(dir, "Girl_Pose_1.unity3d"), "Girl_Pose_1", 1);
+            Player.Wear("Female", "all");
+            Bundles.Plain(Path.Combine(dir, "Girl_Pose_1.unity3d"), ("Girl_Pose_1.anim", "1"));
             Phone.Do("functionName=ActionPlay;Path=" + Path.Combine(dir, "Girl_Pose_1.unity3d") + ";Postion=1,2,3");
             Engine.Step(1);
             Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Main Camera").transform.position);

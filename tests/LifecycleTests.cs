@@ -11,37 +11,22 @@ namespace Tests
     {
         static readonly Vector3 ClothScale = new Vector3(5.613757f, 4.672263f, 14.10971f), FaceScale = new Vector3(8.622502f, 7.176402f, 21.67193f);
 
-        static void ChangeScene(string name)
-        {
-            Phone.Do("functionName=ChangeScene;SceneName=" + name);
-            Engine.Step(2);
-        }
-
-        /// <summary>A worn model: a ChangeCloth whose JSON names no bundles.</summary>
-        static void Wear()
-        {
-            string json = Path.Combine(Player.Folder(), "model.json");
-            File.WriteAllText(json, "{\"modelGender\":\"Female\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
-            Phone.Do("functionName=ChangeCloth;fileContent=" + json + ";clothsName=all");
-            Assert.Single(Player.Calls("ChangeClothFinishFromUnity3D"));
-        }
-
         static Renderer Plane() { return GameObject.Find("Plane").renderer; }
 
         [Fact]
         public void ChangeSceneLoadsTheViewSetsItUpAndTellsTheActivity()
         {
             Player.Launch();
-            ChangeScene("class_face");
+            Player.Scene("class_face");
             Assert.Equal("class_cloth", Application.loadedLevelName);
             Assert.Equal(FaceScale, Plane().transform.localScale);
             Assert.Equal("bg_face_1", Plane().material.mainTexture.name);
             Assert.True(GUISkinStyle.display);
-            ChangeScene("class_cloth");
+            Player.Scene("class_cloth");
             Assert.Equal(ClothScale, Plane().transform.localScale);
             Assert.Equal("bg_cloth_1", Plane().material.mainTexture.name);
             Assert.False(GUISkinStyle.display);
-            ChangeScene("class_ar");
+            Player.Scene("class_ar");
             Assert.Equal("class_ar", Application.loadedLevelName);
             Assert.Equal(new[] { "class_face", "class_cloth", "class_ar" }, Player.Calls("ChangeSceneFinishFromUnity3D").Select(a => (string)a[0]));
         }
@@ -50,9 +35,9 @@ namespace Tests
         public void AnUnknownSceneSendsNoFinishAndTheNextChangeSceneWorks()
         {
             Player.Launch();
-            ChangeScene("class_nothing");
+            Player.Scene("class_nothing");
             Assert.Empty(Player.Calls("ChangeSceneFinishFromUnity3D"));
-            ChangeScene("class_face");
+            Player.Scene("class_face");
             Assert.Equal("class_face", Player.Calls("ChangeSceneFinishFromUnity3D").Single()[0]);
         }
 
@@ -65,7 +50,7 @@ namespace Tests
             Assert.False(camera.activeSelf);
             Phone.Do("functionName=ChangeScene;SceneName=");
             Assert.True(camera.activeSelf);
-            ChangeScene("class_ar");
+            Player.Scene("class_ar");
             GameObject arCamera = GameObject.Find("ARCamera");
             Phone.Do("functionName=ScanTexture");
             Phone.Do("functionName=HideCameraRender");
@@ -92,7 +77,7 @@ namespace Tests
             Phone.Do("functionName=LightType;Value=1");
             Assert.Null(GameObject.Find("Light"));
             Assert.NotNull(GameObject.Find("Light_Low"));
-            ChangeScene("class_face");
+            Player.Scene("class_face");
             Assert.Null(GameObject.Find("Light"));
             Assert.NotNull(GameObject.Find("Light_Low"));
         }
@@ -103,7 +88,8 @@ namespace Tests
             Player.Launch();
             Phone.Do("functionName=HideModel");
             Assert.True(Loading.GoModel.activeSelf);
-            Wear();
+            Player.Wear();
+            Assert.Single(Player.Calls("ChangeClothFinishFromUnity3D"));
             Phone.Do("functionName=HideModel");
             Assert.False(Loading.GoModel.activeSelf);
             Phone.Do("functionName=ChangeFPS");
@@ -117,7 +103,7 @@ namespace Tests
             Engine.SendMessage("ReceiveMessages", "getmessages", "SceneName=class_face");
             Phone.Do("functionName=ChangeScene");
             Assert.Equal(2, Engine.Log.Count(l => l.StartsWith("KeyNotFoundException")));
-            ChangeScene("class_face");
+            Player.Scene("class_face");
             Assert.Equal("class_face", Player.Calls("ChangeSceneFinishFromUnity3D").Single()[0]);
         }
     }

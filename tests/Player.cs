@@ -52,6 +52,18 @@ namespace Tests
             return value;
         }
 
+        /// <summary>Goes to a view: ChangeScene, then the frames the level load takes.</summary>
+        public static void Scene(string name) { Phone.Do("functionName=ChangeScene;SceneName=" + name); Engine.Step(2); }
+
+        /// <summary>Dresses the model of that sex with a ChangeCloth whose JSON names no bundles.</summary>
+        public static void Wear(string sex = "Female", string clothsName = "all")
+        {
+            string json = Path.Combine(Folder(), "model.json");
+            File.WriteAllText(json, "{\"modelGender\":\"" + sex + "\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
+            Phone.Do("functionName=ChangeCloth;fileContent=" + json + ";clothsName=" + clothsName);
+            Engine.Step(2);
+        }
+
         /// <summary>The Android activity's calls, by method name.</summary>
         public static List<object[]> Calls(string method)
         {

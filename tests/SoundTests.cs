@@ -1,6 +1,4 @@
 using System.IO;
-using System.IO.Compression;
-using System.Text;
 using Host;
 using SolraTec;
 using UnityEngine;
@@ -11,16 +9,6 @@ namespace Tests
     public class SoundTests
     {
         static MusicPlayer Audio() { return GameObject.Find("Audio").GetComponent<MusicPlayer>(); }
-
-        /// <summary>A sound bundle in the stand-in format: one .wav entry whose text is its length in seconds.</summary>
-        static string Bundle(string clip, string seconds)
-        {
-            string path = Path.Combine(Player.Folder(), "music.unity3d");
-            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
-            using (Stream s = zip.CreateEntry(clip + ".wav").Open())
-                s.Write(Encoding.UTF8.GetBytes(seconds));
-            return path;
-        }
 
         [Fact]
         public void ChangeVolumeTurnsTheClothVoiceAndMusicOffAndOn()
@@ -43,7 +31,7 @@ namespace Tests
             Engine.Step(2);
             Phone.Do("functionName=ChangeVolume;Volume=0");
             Assert.Equal(1f, Audio().SoundAR.volume);
-            TouchTests.Wear("Female");                 // the marker's sound "001" plays
+            Player.Wear("Female");                 // the marker's sound "001" plays
             Assert.Equal("001", Audio().SoundAR.clip.name);
             Assert.Equal(0f, Audio().SoundAR.volume);
         }
@@ -85,7 +73,7 @@ namespace Tests
             Player.Launch();
             Phone.Do("functionName=ChangeScene;SceneName=class_cloth");
             Engine.Step(2);
-            TouchTests.Wear("Male", "coat");
+            Player.Wear("Male", "coat");
             Assert.Matches("^Male_[1-7]$", Audio().SoundCloths.clip.name);
             Assert.True(Audio().SoundCloths.isPlaying);
             for (int i = 0; i < 100; i++)                // male lines are 1 to 7: an 8 is said as 7
@@ -100,7 +88,7 @@ namespace Tests
         public void MusicPathLoadsSoundsFromTheBundleAndKeepsThemByName()
         {
             Player.Launch();
-            string bundle = Bundle("ChangeCloth", "5");
+            string bundle = Bundles.Plain(Path.Combine(Player.Folder(), "music.unity3d"), ("ChangeCloth.wav", "5"));   // its clip lasts 5 s
             Phone.Do("functionName=MusicPath;musicPath=" + bundle);
             Phone.Do("functionName=MusicVolume;Volume=1");
             Engine.Step();

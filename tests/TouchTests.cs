@@ -1,4 +1,3 @@
-using System.IO;
 using Host;
 using SolraTec;
 using UnityEngine;
@@ -8,16 +7,6 @@ namespace Tests
 {
     public class TouchTests
     {
-        /// <summary>Dresses the model of that sex with a ChangeCloth whose JSON holds no bundles.</summary>
-        internal static void Wear(string sex, string clothsName = "all")
-        {
-            string json = Path.Combine(Player.Folder(), "model.json");
-            File.WriteAllText(json, "{\"modelGender\":\"" + sex + "\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
-            Phone.Do("functionName=ChangeCloth;fileContent=" + json + ";clothsName=" + clothsName);
-            Engine.Step(2);
-        }
-
-        static void Scene(string name) { Phone.Do("functionName=ChangeScene;SceneName=" + name); Engine.Step(2); }
         static Transform Eye() { return GameObject.Find("Main Camera").transform; }
         static float Turn() { return Loading.GoModel.transform.eulerAngles.y; }
 
@@ -25,7 +14,7 @@ namespace Tests
         public void FaceViewButtonsMoveTheCameraAndTurnTheModelWhileHeld()
         {
             Player.Launch();
-            Scene("class_face");
+            Player.Scene("class_face");
             Phone.Do("hold 950 483 6");         // Custom0: ClothsMove MoveType=1, six frames held
             Assert.Equal(20f, Eye().position.z, 3);
             Phone.Do("hold 950 388 6");         // Custom1: MoveType=2
@@ -41,7 +30,7 @@ namespace Tests
         public void ClothsMoveFromTheActivityKeepsTheCameraBetweenTenAndFiftyFive()
         {
             Player.Launch();
-            Scene("class_face");
+            Player.Scene("class_face");
             for (int i = 0; i < 50; i++) Phone.Do("functionName=ClothsMove;MoveType=1");
             Assert.InRange(Eye().position.z, 9.6f, 10.001f);
             for (int i = 0; i < 150; i++) Phone.Do("functionName=ClothsMove;MoveType=2");
@@ -54,7 +43,7 @@ namespace Tests
         public void OutsideTheFaceViewTheButtonsAreHiddenAndMovesIgnored()
         {
             Player.Launch();
-            Scene("class_cloth");
+            Player.Scene("class_cloth");
             Phone.Do("hold 950 483 6");
             Phone.Do("functionName=ClothsMove;MoveType=1");
             Phone.Do("pinch 512 384 100 300");
@@ -66,7 +55,7 @@ namespace Tests
         public void DragOverTheTouchColliderPansAndPinchZooms()
         {
             Player.Launch();
-            Scene("class_face");
+            Player.Scene("class_face");
             Phone.Do("drag 150 300 250 300 10");   // beside the model: the pan area
             Assert.Equal(10 * 10f / 30f, System.Math.Abs(Eye().position.x), 3);
             Assert.Equal(9f, Eye().position.y, 3);
@@ -83,7 +72,7 @@ namespace Tests
             Player.Launch();
             Phone.Do("drag 462 384 562 384 10");
             Assert.Equal(0f, Turn(), 3);             // nothing worn: nothing turns
-            Wear("Female");
+            Player.Wear("Female");
             Phone.Do("drag 100 384 200 384 10");     // beside the model: no turn
             Assert.Equal(0f, Turn(), 3);
             Phone.Do("drag 462 384 562 384 10");     // Mouse X 1 a frame, 120 deg/s, ten frames
@@ -94,8 +83,8 @@ namespace Tests
         public void SwipeBesideTheModelInArTurnsItThroughTheArCamera()
         {
             Player.Launch();
-            Scene("class_ar");
-            Wear("Female");
+            Player.Scene("class_ar");
+            Player.Wear("Female");
             Engine.Step(40);
             Phone.Do("drag 300 384 200 384 10");     // beside the model: a tap on it hits its touch collider
             Assert.Equal(40f, Turn(), 2);
@@ -105,8 +94,8 @@ namespace Tests
         public void TapOnTheModelInArMakesItDizzyAndTheFifthTapMakesItFall()
         {
             Player.Launch();
-            Scene("class_ar");
-            Wear("Female");
+            Player.Scene("class_ar");
+            Player.Wear("Female");
             MusicPlayer audio = GameObject.Find("Audio").GetComponent<MusicPlayer>();
             Animation body = Loading.GoFemale.animation;
             Phone.Do("tap 100 384");                 // beside the model
