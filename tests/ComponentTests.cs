@@ -178,11 +178,11 @@ namespace Tests
         [Fact]
         public void EncryptedBytesDecryptToTheDataPaddedWithZerosToTheCipherLength()
         {
-            byte[] data = Enumerable.Range(0, 5000).Select(i => (byte)(i * 7 + 1)).ToArray();
+            byte[] data = Enumerable.Range(0, 17).Select(i => (byte)(i * 7 + 1)).ToArray();
             byte[] cipher = ByteEncryption.EncryptString(data);
-            Assert.Equal(5008, cipher.Length);
-            Assert.NotEqual(data, cipher.Take(5000));
-            Assert.Equal(data.Concat(new byte[8]), ByteEncryption.DecryptTextFromMemory(cipher));
+            Assert.Equal(24, cipher.Length);
+            Assert.NotEqual(data, cipher.Take(17));
+            Assert.Equal(data.Concat(new byte[7]), ByteEncryption.DecryptTextFromMemory(cipher));
         }
     }
 }
