@@ -58,8 +58,7 @@ namespace Tests
         public void CaputerScreenCutsTheRectWithoutPlaneAndButtonsAndClearsRedOne()
         {
             Player.Launch();
-            Phone.Do("functionName=ChangeScene;SceneName=class_face");
-            Engine.Step(2);
+            Player.Scene("class_face");
             Paint(100, 50, Red);
             Paint(101, 50, Blue);
             GameObject plane = GameObject.Find("Plane");
@@ -93,8 +92,7 @@ namespace Tests
         public void ChangeBackgroundPutsTheImageOnThePlaneAtTheViewsScale()
         {
             Player.Launch();
-            Phone.Do("functionName=ChangeScene;SceneName=class_face");
-            Engine.Step(2);
+            Player.Scene("class_face");
             Plane().transform.localScale = Vector3.one;
             Phone.Do("functionName=changeBackground;path=" + Png(3, 2, Blue));
             Texture texture = Plane().material.mainTexture;

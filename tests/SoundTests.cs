@@ -27,8 +27,7 @@ namespace Tests
         public void TheVolumeFlagReachesTheArSoundWhenItPlays()
         {
             Player.Launch();
-            Phone.Do("functionName=ChangeScene;SceneName=class_ar");
-            Engine.Step(2);
+            Player.Scene("class_ar");
             Phone.Do("functionName=ChangeVolume;Volume=0");
             Assert.Equal(1f, Audio().SoundAR.volume);
             Player.Wear("Female");                 // the marker's sound "001" plays
@@ -44,8 +43,7 @@ namespace Tests
             Engine.Step();
             Phone.Do("functionName=ChangeVolume;Volume=0");
             Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception"));
-            Phone.Do("functionName=ChangeScene;SceneName=class_cloth");
-            Engine.Step(2);
+            Player.Scene("class_cloth");
             Phone.Do("functionName=MusicVolume;Volume=1");  // ignored while the main sound is off
             Assert.Null(Audio().SoundMusic.clip);
             Phone.Do("functionName=ChangeVolume;Volume=1");
@@ -71,8 +69,7 @@ namespace Tests
         public void AClothChangeSaysOneOfTheVoiceLinesOfThatSex()
         {
             Player.Launch();
-            Phone.Do("functionName=ChangeScene;SceneName=class_cloth");
-            Engine.Step(2);
+            Player.Scene("class_cloth");
             Player.Wear("Male", "coat");
             Assert.Matches("^Male_[1-7]$", Audio().SoundCloths.clip.name);
             Assert.True(Audio().SoundCloths.isPlaying);

@@ -17,8 +17,7 @@ namespace Tests
             Assert.False(Loading.GoMale.activeSelf);
             Assert.NotNull(GameObject.Find("Model"));
             Assert.Same(GameObject.Find("ReceiveMessages").GetComponent<MorphTargets>(), ReceiveMessages.morphObjs);
-            Phone.Do("functionName=ChangeScene;SceneName=class_cloth");
-            Engine.Step(2);
+            Player.Scene("class_cloth");
             Assert.Single(Player.Calls("StartAPPFinishFromUnity3D"));
         }
 
@@ -32,8 +31,7 @@ namespace Tests
             receiver2.AddComponent<ReceiveMessages>();
             Engine.Step();
             Assert.True(model2 == null && receiver2 == null);
-            Phone.Do("functionName=ChangeScene;SceneName=class_ar");
-            Engine.Step(2);
+            Player.Scene("class_ar");
             Assert.Same(model, GameObject.Find("Model"));
             Assert.Same(receiver, GameObject.Find("ReceiveMessages"));
         }

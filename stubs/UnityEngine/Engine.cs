@@ -129,10 +129,11 @@ namespace UnityEngine
             foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>()) Call(b, method, arg);
         }
 
+        /// <summary>A script that the loop calls: enabled, not destroyed, on an active object.</summary>
+        static bool Live(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
         static IEnumerable<MonoBehaviour> LiveBehaviours()
         {
-            return objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>())
-                          .Where(b => b.enabled && !b.destroyed).ToList();
+            return objects.Where(g => !g.destroyed).SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(Live).ToList();
         }
 
         /// <summary>Runs one frame of the player loop.</summary>
@@ -143,12 +144,12 @@ namespace UnityEngine
             Drawn.Clear();
             foreach (MonoBehaviour b in LiveBehaviours())
             {
-                if (b.destroyed || !b.gameObject.activeInHierarchy || b.started) continue;
+                if (!Live(b) || b.started) continue;
                 b.started = true;
                 Call(b, "Start");
             }
             foreach (MonoBehaviour b in LiveBehaviours())
-                if (!b.destroyed && b.enabled && b.gameObject.activeInHierarchy && b.started) Call(b, "Update");
+                if (Live(b) && b.started) Call(b, "Update");
             ResumeCoroutines(false);
             foreach (GameObject g in AllObjects())
             {
@@ -157,7 +158,7 @@ namespace UnityEngine
             }
             GUI.BeginFrame();
             foreach (MonoBehaviour b in LiveBehaviours())
-                if (!b.destroyed && b.enabled && b.gameObject.activeInHierarchy && b.started) { GUI.BeginScript(); Call(b, "OnGUI"); }
+                if (Live(b) && b.started) { GUI.BeginScript(); Call(b, "OnGUI"); }
             ResumeCoroutines(true);
             DestroyPending();
             if (pendingLoad != null)
@@ -167,7 +168,6 @@ namespace UnityEngine
                 LoadLevel(pendingLevel);
                 op.done = true;
             }
-            Input.EndFrame();
         }
         public static void Step(int frames) { for (int i = 0; i < frames; i++) Step(); }
 

@@ -31,7 +31,6 @@ namespace UnityEngine
         /// <summary>Touches for the next frame (the host's part).</summary>
         public static void SetTouches(params Touch[] touches) { next = touches; }
         internal static void BeginFrame() { current = next; next = new Touch[0]; }
-        internal static void EndFrame() { }
         internal static void Reset() { next = current = new Touch[0]; acceleration = Vector3.zero; multiTouchEnabled = false; }
 
         public static Touch[] touches { get { return current.ToArray(); } }
