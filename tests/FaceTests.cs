@@ -33,12 +33,16 @@ namespace Tests
             return path;
         }
 
-        /// <summary>A face-capture file for CallFace: one face with its eye and teeth values.</summary>
-        static void CallFace(string dir, string name, string morph, string eyerX, string teethuX)
+        /// <summary>One face of a face-capture file: its morph file and its eye and teeth values.</summary>
+        static string Face(string name, string morph, string eyerX, string teethuX)
         {
-            string face = "[{\"faceName\":\"" + name + "\",\"facePath\":\"" + morph + "\",\"eyerRotate_x\":\"" + eyerX + "\",\"eyerRotate_y\":\"0\","
-                        + "\"eyelRotate_x\":\"0\",\"eyelRotate_y\":\"0\",\"teethuRotate_x\":\"" + teethuX + "\",\"teethdRotate_x\":\"0\"}]";
-            Phone.Do("functionName=CallFace;path=" + Write(dir, name + ".json", face));
+            return "{\"faceName\":\"" + name + "\",\"facePath\":\"" + morph + "\",\"eyerRotate_x\":\"" + eyerX + "\",\"eyerRotate_y\":\"0\","
+                 + "\"eyelRotate_x\":\"0\",\"eyelRotate_y\":\"0\",\"teethuRotate_x\":\"" + teethuX + "\",\"teethdRotate_x\":\"0\"}";
+        }
+
+        static void CallFace(string dir, params string[] faces)
+        {
+            Phone.Do("functionName=CallFace;path=" + Write(dir, "faces.json", "[" + string.Join(",", faces) + "]"));
         }
 
         /// <summary>AnimFace with the female resting morph Skin_Smile_G and an expression file.</summary>
@@ -58,15 +62,18 @@ namespace Tests
         }
 
         [Fact]
-        public void CallFaceMorphsSkinEyesAndTeethAndTheFaceViewRecalculatesSkinNormals()
+        public void CallFaceMorphsSkinWithEveryFaceItListsEyesAndTeethAndTheFaceViewRecalculatesSkinNormals()
         {
             FaceView();
             string dir = Player.Folder();
             Player.Wear("Female", "all");
             // One triangle on the placeholder skin, so that its normal follows the morphed vertices.
             Head("skin").triangles = new[] { 0, 2, 1 };
-            CallFace(dir, "Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0), new Vector3(0, 1, 0)), "0.75", "1");
+            // The second face's morph file registers after the first face's value is set; that value stays.
+            CallFace(dir, Face("Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0), new Vector3(0, 1, 0)), "0.75", "1"),
+                          Face("Skin_Cheek_G", Morph(dir, "cheek", 3, new Vector3(0, 0, 1)), "0.75", "1"));
             Assert.Equal(new Vector3(1, 0, 0), Head("skin").vertices[1]);
+            Assert.Equal(new Vector3(0, 0, 1), Head("skin").vertices[3]);
             Assert.Equal(new Vector3(0, 0, -1), Head("skin").normals[0]);
             Assert.NotEqual(Vector3.zero, Head("eye_r").vertices[0]);
             Assert.NotEqual(Vector3.zero, Head("teeth_u").vertices[0]);
@@ -82,10 +89,10 @@ namespace Tests
             string dir = Player.Folder();
             Player.Wear("Female", "all");
             Vector3[] normals = Head("skin").normals;
-            CallFace(dir, "Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0)), "0", "0");
+            CallFace(dir, Face("Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0)), "0", "0"));
             Assert.Equal(new Vector3(1, 0, 0), Head("skin").vertices[1]);
             Assert.Equal(normals, Head("skin").normals);
-            CallFace(dir, "Skin_Frown_G", Morph(dir, "frown", 3, new Vector3(0, 0, 1)), "0.75", "0");
+            CallFace(dir, Face("Skin_Frown_G", Morph(dir, "frown", 3, new Vector3(0, 0, 1)), "0.75", "0"));
             Assert.Equal(Vector3.zero, Head("skin").vertices[1]);
             Assert.Equal(new Vector3(0, 0, 1), Head("skin").vertices[3]);
             Vector3[] eye = Head("eye_r").vertices;
@@ -102,7 +109,7 @@ namespace Tests
             string dir = Player.Folder();
             Player.Wear("Female", "all");
             var source = Levels.HeadParts.ToDictionary(p => p, p => Head(p).normals);
-            CallFace(dir, "Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0)), "0.75", "1");
+            CallFace(dir, Face("Skin_Smile_G", Morph(dir, "smile", 1, new Vector3(1, 0, 0)), "0.75", "1"));
             Phone.Do("functionName=ResetCallFace");
             foreach (string part in Levels.HeadParts)
             {
@@ -149,6 +156,11 @@ namespace Tests
             Assert.Equal("Girl_Anim_Standby_Breath", AnimatorPlay.annimaitonNames);
             Assert.True(Loading.GoFemale.animation["Girl_Anim_Standby_Breath"].normalizedTime > 1);
             Assert.True(AnimatorPlay.annimaitonTime < 1);
+            Assert.Equal(values[(int)(10 * AnimatorPlay.annimaitonTime)], Head("skin").vertices[1].y);
+            // A second AnimFace reads its expressions anew, and the clip still drives the morphs.
+            AnimFace(dir, Morph(dir, "smile", 1, new Vector3(0, 1, 0)), "0", expressions);
+            Engine.Step(3);
+            Assert.DoesNotContain(Engine.Log, l => l.StartsWith("ArgumentException"));
             Assert.Equal(values[(int)(10 * AnimatorPlay.annimaitonTime)], Head("skin").vertices[1].y);
         }
 

@@ -177,9 +177,9 @@ namespace SolraTec
 				morphDict.Add( str , numAttr.ToString() );
 				numAttr ++;
 				
-				// Every new registration replaces attributeProgress with a new zero-filled array
-				// of numAttr entries, so values set before this call read as zero afterwards.
-				attributeProgress = new float[numAttr];
+				// Every new registration grows attributeProgress to numAttr entries, keeping the
+				// values set before this call.
+				System.Array.Resize( ref attributeProgress, numAttr );
 				
 				attributeProgress[numAttr - 1] = 0f;
 				
@@ -766,7 +766,7 @@ namespace SolraTec
 				morphDict.Add( keyVale , numAttr.ToString() );
 				numAttr ++;
 		
-				attributeProgress = new float[numAttr];
+				System.Array.Resize( ref attributeProgress, numAttr );
 		
 				attributeProgress[numAttr - 1] = 0f;
 			
@@ -876,6 +876,7 @@ namespace SolraTec
 				return ;
 			}
 			_animations = new AnimationDef[num];
+			animDict.Clear();
 			for (int i = 0; i < num; i++)
 			{
 				_animations[i] = new AnimationDef();
