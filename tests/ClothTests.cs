@@ -109,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ACustomHeadLoadsItsVerticesAndSkinImageAndRefitsTheHair()
+        public void ACustomHeadLoadsItsVerticesAndSkinImageForEitherSexAndRefitsTheHair()
         {
             string head = Path.Combine(dir, "head") + "/";
             Directory.CreateDirectory(head);
@@ -124,6 +124,9 @@ namespace Tests
             using (FileStream jpg = File.Create(head + "skinImg.jpg"))
                 new StbImageWriteSharp.ImageWriter().WriteJpg(new byte[3 * 2 * 3], 3, 2, StbImageWriteSharp.ColorComponents.RedGreenBlue, jpg, 90);
             Player.Scene("class_cloth");
+            // With no custom head the hair stays as authored.
+            Dress("Female", "all", "", "@G_hairstyle_01");
+            Assert.Equal(Vector3.zero, MeshOf("G_hairstyle_01_h").vertices[0]);
             Dress("Female", "all", head, "@G_hairstyle_01");
             Assert.All(Levels.HeadParts, p => Assert.Equal(new Vector3(1, 0.5f, 10), MeshOf(p).vertices[0]));
             Assert.Equal(3, GameObject.Find("skin").GetComponent<SkinnedMeshRenderer>().material.mainTexture.width);
@@ -131,7 +134,11 @@ namespace Tests
             Assert.Equal(10 - 9.27352f, MeshOf("G_hairstyle_01_h").vertices[0].z, 4);
             Dress("Female", "all", head, "@G_hairstyle_01");
             Assert.Equal(10 - 9.27352f, MeshOf("G_hairstyle_01_h").vertices[0].z, 4);
+            // The other sex with the same head folder gets the head too.
+            Dress("Male", "all", head);
+            Assert.Equal(new Vector3(1, 0.5f, 10), MeshOf("skin").vertices[0]);
         }
+
 
         [Fact]
         public void IdleInTheClothViewBreathesAndPlaysTheDressClipsAt300_900_1500ThenWraps()
@@ -158,17 +165,22 @@ namespace Tests
         }
 
         [Fact]
-        public void AMissingJsonOrAnUnreadableBundleStopsQuietlyAndLaterCommandsWork()
+        public void AMissingJsonClearsTheOutfitAnUnreadableBundleStopsQuietlyAndLaterCommandsWork()
         {
             Player.Scene("class_cloth");
+            Dress("Female", "all", "", "coat1");
             Phone.Do("functionName=ChangeCloth;clothsName=all;fileContent=" + dir + "/none.json");
+            Engine.Step(4);
             Assert.Contains("log.GetJsonInfo_Error_Path=" + dir + "/none.json", Engine.Log);
+            Assert.DoesNotContain(Engine.Log, l => l.StartsWith("NullReferenceException"));
+            Assert.Null(GameObject.Find("coat1"));
+            Assert.Equal(2, Player.Calls("ChangeClothFinishFromUnity3D").Count);
             Dress("Female", "all", "", dir + "/missing/gone.unity3d");
             Assert.Null(GameObject.Find("gone"));
-            Assert.Empty(Player.Calls("ChangeClothFinishFromUnity3D"));
+            Assert.Equal(2, Player.Calls("ChangeClothFinishFromUnity3D").Count);
             Dress("Female", "all", "", "coat1");
             Assert.NotNull(GameObject.Find("coat1"));
-            Assert.Single(Player.Calls("ChangeClothFinishFromUnity3D"));
+            Assert.Equal(3, Player.Calls("ChangeClothFinishFromUnity3D").Count);
         }
     }
 }

@@ -185,6 +185,7 @@ namespace SolraTec
             oldconfigcloths = "null";
             oldconfigattachment = "null";
             objSex = string.Empty;
+            oldheadModelPath = null;
         }
 
         /// <summary>

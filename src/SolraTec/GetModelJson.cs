@@ -23,6 +23,7 @@ namespace SolraTec
 
             myModelinfo.modelClothesName = string.Empty;
             myModelinfo.modelAttachmentName = string.Empty;
+            myModelinfo.modelHeadPath = string.Empty;
 
             int count = 0;
             try
