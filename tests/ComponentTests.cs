@@ -160,6 +160,10 @@ namespace Tests
             Assert.True(head.animation.IsPlaying(clip));
             Engine.Step(20);
             Assert.False(head.animation.isPlaying);
+            // A clip that Resources does not hold is not played, and the frames go on.
+            PrefabObjectCreate.addAnnimatorForModel("No_Such_Clip", "Loop");
+            Engine.Step(2);
+            Assert.False(head.animation.isPlaying);
         }
 
         [Fact]

@@ -19,11 +19,15 @@ namespace Tests
             Assert.Equal(20f, Eye().position.z, 3);
             Phone.Do("hold 950 388 6");         // Custom1: MoveType=2
             Assert.Equal(22f, Eye().position.z, 3);
+            Phone.Do("hold 950 440 6");         // where Custom0 and Custom1 overlap, the first takes the press
+            Assert.Equal(20f, Eye().position.z, 3);
             Phone.Do("hold 75 553 3");          // Custom2: RoationType=1, 300 degrees a second
             Assert.Equal(330f, Turn(), 2);
             Phone.Do("hold 950 568 3");         // Custom3: RoationType=2
             Assert.Equal(0f, Turn() % 360f, 2);
             Assert.Contains("SendMessages = functionName=RoationMove;RoationType=2", Engine.Log);
+            Phone.Do("drag 300 553 75 553");    // a press that began outside Custom2 does not turn the model
+            Assert.Equal(0f, Turn() % 360f, 2);
         }
 
         [Fact]

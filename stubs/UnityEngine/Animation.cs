@@ -33,8 +33,10 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get { return mode; } set { mode = value; foreach (AnimationState s in states.Values) s.wrapMode = value; } }
 
+        /// <summary>A null clip is not kept.</summary>
         public void AddClip(AnimationClip clip, string newName)
         {
+            if (clip == null) return;
             states[newName] = new AnimationState { clip = clip, name = newName, wrapMode = mode };
         }
         public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Input, Touch, Event and the immediate-mode GUI.
 // The host sets the phone's touches for a frame; a touch is also the mouse, as on a phone, and a
-// touch that begins is a click for OnGUI. GUI buttons answer clicks in their rects; DrawTexture is
-// recorded in Engine.Drawn.
+// touch that begins is a click for OnGUI. GUI buttons answer clicks in their rects (a RepeatButton
+// while the touch it took is held); DrawTexture is recorded in Engine.Drawn.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -73,6 +73,8 @@ namespace UnityEngine
     {
         static readonly Stack<Vector2> groups = new Stack<Vector2>();
         static Vector2 offset;
+        /// <summary>The RepeatButton that took the press (its number in the frame's calls), 0 for none.</summary>
+        static int hot, controls;
         internal static float layoutY;
         public static GUISkin skin { get; set; }
 
@@ -87,6 +89,8 @@ namespace UnityEngine
                 e.mousePosition = Input.GuiPoint;
             }
             Event.current = e;
+            controls = 0;
+            if (e.type == EventType.MouseDown || !Input.GetMouseButton(0)) hot = 0;
         }
         internal static void BeginScript() { groups.Clear(); offset = new Vector2(0, 0); layoutY = 0; }
 
@@ -100,8 +104,16 @@ namespace UnityEngine
         {
             Engine.Drawn.Add(new KeyValuePair<Rect, Texture>(new Rect(position.x + offset.x, position.y + offset.y, position.width, position.height), image));
         }
-        /// <summary>True on every frame the rect is held.</summary>
-        public static bool RepeatButton(Rect position, string text, GUIStyle style) { return Input.GetMouseButton(0) && Inside(position); }
+        /// <summary>
+        /// The first RepeatButton (in script and call order) that holds the point where a touch begins
+        /// takes it; that one alone is true on every frame the touch is held inside its rect.
+        /// </summary>
+        public static bool RepeatButton(Rect position, string text, GUIStyle style)
+        {
+            int id = ++controls;
+            if (hot == 0 && Clicked(position)) hot = id;
+            return hot == id && Input.GetMouseButton(0) && Inside(position);
+        }
     }
 
     public class GUILayout
