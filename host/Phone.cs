@@ -48,30 +48,30 @@ namespace Host
 
         public static void Hold(Vector2 at, int frames)
         {
-            Frame(new Touch(0, at, new Vector2(0, 0), TouchPhase.Began));
-            for (int i = 1; i < frames; i++) Frame(new Touch(0, at, new Vector2(0, 0), TouchPhase.Stationary));
-            Frame(new Touch(0, at, new Vector2(0, 0), TouchPhase.Ended));
+            Frame(new Touch(at, new Vector2(0, 0), TouchPhase.Began));
+            for (int i = 1; i < frames; i++) Frame(new Touch(at, new Vector2(0, 0), TouchPhase.Stationary));
+            Frame(new Touch(at, new Vector2(0, 0), TouchPhase.Ended));
         }
 
         public static void Drag(Vector2 from, Vector2 to, int moves)
         {
             Vector2 step = (to - from) * (1f / moves);
-            Frame(new Touch(0, from, new Vector2(0, 0), TouchPhase.Began));
-            for (int i = 1; i <= moves; i++) Frame(new Touch(0, from + step * i, step, TouchPhase.Moved));
-            Frame(new Touch(0, to, new Vector2(0, 0), TouchPhase.Ended));
+            Frame(new Touch(from, new Vector2(0, 0), TouchPhase.Began));
+            for (int i = 1; i <= moves; i++) Frame(new Touch(from + step * i, step, TouchPhase.Moved));
+            Frame(new Touch(to, new Vector2(0, 0), TouchPhase.Ended));
         }
 
         public static void Pinch(Vector2 centre, float from, float to, int moves)
         {
             Vector2 Finger(float apart, int side) { return centre + new Vector2(side * apart / 2, 0); }
             float step = (to - from) / moves;
-            Frame(new Touch(0, Finger(from, -1), new Vector2(0, 0), TouchPhase.Began), new Touch(1, Finger(from, 1), new Vector2(0, 0), TouchPhase.Began));
+            Frame(new Touch(Finger(from, -1), new Vector2(0, 0), TouchPhase.Began), new Touch(Finger(from, 1), new Vector2(0, 0), TouchPhase.Began));
             for (int i = 1; i <= moves; i++)
             {
                 float apart = from + step * i;
-                Frame(new Touch(0, Finger(apart, -1), new Vector2(-step / 2, 0), TouchPhase.Moved), new Touch(1, Finger(apart, 1), new Vector2(step / 2, 0), TouchPhase.Moved));
+                Frame(new Touch(Finger(apart, -1), new Vector2(-step / 2, 0), TouchPhase.Moved), new Touch(Finger(apart, 1), new Vector2(step / 2, 0), TouchPhase.Moved));
             }
-            Frame(new Touch(0, Finger(to, -1), new Vector2(0, 0), TouchPhase.Ended), new Touch(1, Finger(to, 1), new Vector2(0, 0), TouchPhase.Ended));
+            Frame(new Touch(Finger(to, -1), new Vector2(0, 0), TouchPhase.Ended), new Touch(Finger(to, 1), new Vector2(0, 0), TouchPhase.Ended));
         }
 
         static void Track(string marker, TrackableBehaviour.Status status)

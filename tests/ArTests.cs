@@ -182,8 +182,6 @@ namespace Tests
             Assert.IsType<VuforiaBehaviourComponentFactory>(BehaviourComponentFactory.Instance);
             Application.platform = RuntimePlatform.IPhonePlayer;
             Assert.IsType<IOSUnityPlayer>(new GameObject("iOS").AddComponent<QCARBehaviour>().UnityPlayer);
-            Application.platform = RuntimePlatform.WindowsEditor;
-            Assert.IsType<NullUnityPlayer>(new GameObject("Editor").AddComponent<QCARBehaviour>().UnityPlayer);
         }
 
         [Fact]

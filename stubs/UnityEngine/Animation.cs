@@ -18,12 +18,9 @@ namespace UnityEngine
     {
         internal AnimationClip clip;
         internal bool playing;
-        public string name { get; internal set; }
         public float time { get; set; }
         public WrapMode wrapMode { get; set; }
-        public float length { get { return clip.length; } }
         public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 0; } }
-        public bool enabled { get { return playing; } }
     }
 
     public sealed class Animation : Behaviour
@@ -37,7 +34,7 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName)
         {
             if (clip == null) return;
-            states[newName] = new AnimationState { clip = clip, name = newName, wrapMode = mode };
+            states[newName] = new AnimationState { clip = clip, wrapMode = mode };
         }
         public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }
         public bool isPlaying { get { return states.Values.Any(s => s.playing); } }
@@ -65,10 +62,6 @@ namespace UnityEngine
                 s.time += dt;
                 if (s.time >= s.clip.length && (s.wrapMode == WrapMode.Once || s.wrapMode == WrapMode.Default)) { s.playing = false; s.time = 0; }
             }
-        }
-        internal override void OnCloned()
-        {
-            states = states.ToDictionary(p => p.Key, p => new AnimationState { clip = p.Value.clip, name = p.Key, wrapMode = p.Value.wrapMode });
         }
     }
 

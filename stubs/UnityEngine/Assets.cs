@@ -7,7 +7,7 @@
 // Asset files by extension: .bytes/.txt/.json TextAsset; .anim AnimationClip and .wav/.ogg/.mp3
 // AudioClip (optional text: the length in seconds, else 1); .png/.jpg Texture2D (a blank file is a
 // blank texture); .prefab GameObject, one object a line, two spaces of indent a level, the name
-// first, then any of: tag=T layer=N renderer skinned=VERTEXCOUNT box=X,Y,Z anim=CLIP inactive.
+// first, then any of: tag=T skinned=VERTEXCOUNT.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         internal byte[] data = new byte[0];
         public byte[] bytes { get { return (byte[])data.Clone(); } }
-        public string text { get { return Encoding.UTF8.GetString(data); } }
     }
 
     internal static class AssetFile
@@ -64,7 +63,7 @@ namespace UnityEngine
         /// <summary>A prefab lives outside every level: it is kept on load and inactive, so no script runs on it.</summary>
         static GameObject Prefab(string name, string text)
         {
-            var lines = text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Trim().Length > 0 && !l.TrimStart().StartsWith("#")).ToList();
+            var lines = text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Trim().Length > 0).ToList();
             if (lines.Count == 0) lines.Add(name);
             var stack = new List<GameObject>();
             GameObject root = null;
@@ -84,23 +83,10 @@ namespace UnityEngine
                     switch (kv[0])
                     {
                         case "tag": g.tag = v; break;
-                        case "layer": g.layer = int.Parse(v); break;
-                        case "inactive": g.activeSelfFlag = false; break;
-                        case "renderer": g.AddComponentInternal(new MeshRenderer()); break;
                         case "skinned":
                             int n = int.Parse(v);
                             Mesh mesh = new Mesh { name = g.name, vertices = new Vector3[n], normals = Enumerable.Repeat(Vector3.up, n).ToArray() };
                             g.AddComponentInternal(new SkinnedMeshRenderer { sharedMesh = mesh });
-                            break;
-                        case "box":
-                            float[] s = v.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-                            g.AddComponentInternal(new BoxCollider { size = new Vector3(s[0], s[1], s[2]) });
-                            break;
-                        case "anim":
-                            Animation a = new Animation();
-                            g.AddComponentInternal(a);
-                            AnimationClip clip = new AnimationClip { name = v };
-                            a.clip = clip; a.AddClip(clip, v);
                             break;
                     }
                 }
@@ -161,7 +147,6 @@ namespace UnityEngine
         }
 
         public Object mainAsset { get { return entries.Count == 0 ? null : Get(entries[0].Key); } }
-        public Object Load(string name) { return Load(name, null); }
         public Object Load(string name, Type type)
         {
             string entry = entries.Select(e => e.Key).FirstOrDefault(k => Path.GetFileNameWithoutExtension(k) == name && AssetFile.Fits(k, type));
@@ -199,7 +184,6 @@ namespace UnityEngine
         AssetBundle bundle;
         public string url { get; }
         public string error { get; }
-        public bool isDone { get { return true; } }
         public WWW(string url)
         {
             this.url = url;
@@ -209,7 +193,6 @@ namespace UnityEngine
             else data = File.ReadAllBytes(path);
         }
         public byte[] bytes { get { return data ?? new byte[0]; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public AssetBundle assetBundle
         {
             get

@@ -249,8 +249,6 @@ namespace UnityEngine
             if (source == null) return original.CloneAsset();
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, null, map);
-            foreach (KeyValuePair<Object, Object> pair in map.ToList())
-                if (pair.Value is Component && !(pair.Value is Transform)) Remap((Component)pair.Value, map);
             foreach (Object o in map.Values) if (o is Component) ((Component)o).OnCloned();
             copy.name = source.name + "(Clone)";
             Transform st = source.transform;
@@ -278,17 +276,6 @@ namespace UnityEngine
             }
             foreach (Transform child in source.transform.children) CopyTree(child.gameObject, g.transform, map);
             return g;
-        }
-        static void Remap(Component c, Dictionary<Object, Object> map)
-        {
-            for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.Name == nameof(Component.owner)) continue;
-                    Object v = f.GetValue(c) as Object;
-                    Object m;
-                    if (v != null && map.TryGetValue(v, out m)) f.SetValue(c, m);
-                }
         }
     }
 }

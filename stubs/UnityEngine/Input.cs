@@ -11,11 +11,10 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, TouchPhase phase)
+        public Touch(Vector2 position, Vector2 deltaPosition, TouchPhase phase)
         {
-            this.fingerId = fingerId; this.position = position; this.deltaPosition = deltaPosition; this.phase = phase;
+            this.position = position; this.deltaPosition = deltaPosition; this.phase = phase;
         }
-        public int fingerId { get; }
         public Vector2 position { get; }
         public Vector2 deltaPosition { get; }
         public TouchPhase phase { get; }
@@ -50,21 +49,19 @@ namespace UnityEngine
         internal static Vector2 GuiPoint { get { Vector3 p = mousePosition; return new Vector2(p.x, Screen.height - p.y); } }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, Repaint = 7, Layout = 8 }
+    public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, Repaint = 7 }
 
     public sealed class Event
     {
         public static Event current { get; internal set; } = new Event();
         public EventType type { get; internal set; } = EventType.Repaint;
-        public Vector2 mousePosition { get; internal set; }
         public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag; } }
         public int clickCount { get; internal set; }
     }
 
     public class GUIStyle
     {
-        public string name;
-        public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+        public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
     }
     public sealed class GUISkin : Object { }
     public sealed class GUILayoutOption { internal float width; }
@@ -86,7 +83,6 @@ namespace UnityEngine
                 Touch t = Input.GetTouch(0);
                 e.type = t.phase == TouchPhase.Began ? EventType.MouseDown : t.phase == TouchPhase.Ended ? EventType.MouseUp : EventType.MouseDrag;
                 e.clickCount = t.phase == TouchPhase.Began ? 1 : 0;
-                e.mousePosition = Input.GuiPoint;
             }
             Event.current = e;
             controls = 0;

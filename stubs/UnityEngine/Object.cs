@@ -55,7 +55,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -128,15 +127,10 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner == null ? throw new NullReferenceException("The component is not attached to a GameObject.") : owner.transform; } }
         public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public Animation animation { get { return owner.animation; } }
-        public Renderer renderer { get { return owner.renderer; } }
-        public Camera camera { get { return owner.camera; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(false); }
         /// <summary>Called on each component of a fresh copy after Instantiate.</summary>
         internal virtual void OnCloned() { }
     }

@@ -45,7 +45,6 @@ namespace UnityEngine
         public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (float)v : 0f; }
         public void SetColor(string propertyName, Color color) { properties[propertyName] = color; }
         public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (Color)v : new Color(0, 0, 0, 0); }
-        internal override Object CloneAsset() { return new Material(this); }
     }
 
     public class Renderer : Component
@@ -73,10 +72,7 @@ namespace UnityEngine
     {
         public Mesh sharedMesh { get; set; }
     }
-    public sealed class MeshFilter : Component
-    {
-        public Mesh sharedMesh { get; set; }
-    }
+    public sealed class MeshFilter : Component { }
 
     public sealed class Mesh : Object
     {
@@ -99,7 +95,6 @@ namespace UnityEngine
             }
             norms = n.Select(v => v.normalized).ToArray();
         }
-        internal override Object CloneAsset() { Mesh m = (Mesh)MemberwiseClone(); m.destroyed = false; return m; }
     }
 
     public class Texture : Object
@@ -163,7 +158,6 @@ namespace UnityEngine
             }
         }
         static byte Byte(float f) { return (byte)Math.Round(Mathf.Clamp(f, 0, 1) * 255); }
-        internal override Object CloneAsset() { Texture2D t = (Texture2D)MemberwiseClone(); t.pixels = (Color[])pixels.Clone(); t.destroyed = false; return t; }
     }
 
     public class Collider : Component
@@ -174,11 +168,10 @@ namespace UnityEngine
     /// <summary>Hit as the box around its (scaled) centre, ignoring rotation.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
         internal override bool Hit(Ray ray, out float distance)
         {
-            Vector3 c = transform.TransformPoint(center), half = Vector3.Scale(transform.lossyScale, size) * 0.5f;
+            Vector3 c = transform.position, half = Vector3.Scale(transform.lossyScale, size) * 0.5f;
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
             float[] lo = { c.x - Math.Abs(half.x), c.y - Math.Abs(half.y), c.z - Math.Abs(half.z) }, hi = { c.x + Math.Abs(half.x), c.y + Math.Abs(half.y), c.z + Math.Abs(half.z) };
             float tmin = 0, tmax = float.PositiveInfinity;

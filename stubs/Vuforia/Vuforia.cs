@@ -16,7 +16,7 @@ namespace Vuforia
 
     public abstract class TrackableBehaviour : MonoBehaviour
     {
-        public enum Status { UNKNOWN = -2, NOT_FOUND = -1, DETECTED = 0, TRACKED = 1, EXTENDED_TRACKED = 2 }
+        public enum Status { NOT_FOUND = -1, DETECTED = 0, TRACKED = 1, EXTENDED_TRACKED = 2 }
 
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
         /// <summary>The marker's name in the target database; the object's name unless set.</summary>
@@ -105,7 +105,7 @@ namespace Vuforia
 
     public abstract class CameraDevice
     {
-        public enum FocusMode { FOCUS_MODE_NORMAL = -1, FOCUS_MODE_CONTINUOUSAUTO = 0, FOCUS_MODE_TRIGGERAUTO = 1, FOCUS_MODE_INFINITY = 2, FOCUS_MODE_MACRO = 3 }
+        public enum FocusMode { FOCUS_MODE_CONTINUOUSAUTO = 0 }
         public static CameraDevice Instance { get; } = new PhoneCamera();
         static FocusMode? focusMode;
         /// <summary>The last focus mode set, if any (one camera on the phone).</summary>
