@@ -178,7 +178,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads a local file; there is no network, so any other URL fails with an error.</summary>
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         readonly byte[] data;
         AssetBundle bundle;
@@ -193,6 +193,8 @@ namespace UnityEngine
             else data = File.ReadAllBytes(path);
         }
         public byte[] bytes { get { return data ?? new byte[0]; } }
+        /// <summary>The stand-in holds no native buffers: nothing to release.</summary>
+        public void Dispose() { }
         public AssetBundle assetBundle
         {
             get

@@ -89,7 +89,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly string className;
         internal AndroidJavaObject(string className) { this.className = className; }
@@ -105,6 +105,8 @@ namespace UnityEngine
             Engine.ActivityCalls.Add(new KeyValuePair<string, object[]>(methodName, args));
             Engine.OnActivityCall?.Invoke(methodName, args);
         }
+        /// <summary>The stand-in holds no Java reference: nothing to release.</summary>
+        public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {
