@@ -62,14 +62,15 @@ public class ByteEncryption {
 			byte[] fromEncrypt=new byte[EncryptedDataArray.Length];
 
 			// 从加密流读取解密的字节，并将这些字节放置在 fromEncrypt 中
-			csDecrypt.ReadAtLeast(fromEncrypt, fromEncrypt.Length, false);
+			int count = csDecrypt.ReadAtLeast(fromEncrypt, fromEncrypt.Length, false);
+			Array.Resize(ref fromEncrypt, count);
 			msDecrypt.Close();
 			csDecrypt.Close();
 			return fromEncrypt;
 
 		}catch(System.Exception error){
 			Debug.Log("log.DecryptTextFromMemory="+error.Message);
-			return EncryptedDataArray;
+			return null;
 
 		}
 		

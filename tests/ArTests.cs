@@ -68,6 +68,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AFirstMarkerOfAnotherNameLeavesTheModelWhereItIsAndAHiddenModelIsStillCarried()
+        {
+            EnterAr("Female");
+            GameObject poster = new GameObject("Poster");
+            poster.AddComponent<ImageTargetBehaviour>();
+            poster.AddComponent<DefaultTrackableEventHandler>();
+            Engine.Step();
+            Phone.Do("found Poster");
+            Assert.Null(Loading.GoModel.transform.parent);
+            Assert.Single(Player.Calls("ChangeClothStartFromUnity3D"));
+            Phone.Do("functionName=HideModel");
+            Phone.Do("found 001");
+            Assert.Same(GameObject.Find("001").transform, Loading.GoModel.transform.parent);
+        }
+
+        [Fact]
         public void AnotherMarkerPlaysItsAnimationForTheSexWithItsSound()
         {
             GameObject female = EnterAr("Female");

@@ -180,13 +180,13 @@ namespace Tests
         }
 
         [Fact]
-        public void EncryptedBytesDecryptToTheDataPaddedWithZerosToTheCipherLength()
+        public void EncryptedBytesDecryptToTheData()
         {
             byte[] data = Enumerable.Range(0, 17).Select(i => (byte)(i * 7 + 1)).ToArray();
             byte[] cipher = ByteEncryption.EncryptString(data);
             Assert.Equal(24, cipher.Length);
             Assert.NotEqual(data, cipher.Take(17));
-            Assert.Equal(data.Concat(new byte[7]), ByteEncryption.DecryptTextFromMemory(cipher));
+            Assert.Equal(data, ByteEncryption.DecryptTextFromMemory(cipher));
         }
     }
 }

@@ -42,13 +42,12 @@ namespace SolraTec
         }
 
         /// <summary>
-        /// Resets rotation when the quaternion y component is not zero. w is left at 0, so the
-        /// assigned quaternion is all zero, not identity.
+        /// Resets rotation to identity when the quaternion y component is not zero.
         /// </summary>
         public void Rotation(GameObject obj)
         {
             Quaternion isNull;
-            isNull = new Quaternion();
+            isNull = Quaternion.identity;
             isNull.x = 0f;
             isNull.y = 0f;
             isNull.z = 0f;

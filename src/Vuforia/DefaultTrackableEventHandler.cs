@@ -131,8 +131,8 @@ public class DefaultTrackableEventHandler : MonoBehaviour,
         // Stored after the check so the next detection compares against this marker.
         objName = mTrackableBehaviour.TrackableName;
         Debug.Log("log.Trackable " + mTrackableBehaviour.TrackableName + " found");
-        // GameObject.Find returns only an active object named "Model".
-        modelObj = GameObject.Find("Model");
+        // The persistent "Model", found by Loading, also while it is hidden.
+        modelObj = Loading.GoModel;
         // Only markers named 001 to 005 update imageObj; any other name leaves the object set by
         // an earlier marker.
         switch (mTrackableBehaviour.TrackableName)
@@ -155,8 +155,10 @@ public class DefaultTrackableEventHandler : MonoBehaviour,
             default:
                 break;
         }
-        // Parenting the model to the marker object makes it follow that marker's pose.
-        modelObj.transform.parent = imageObj.transform;
+        // Parenting the model to the marker object makes it follow that marker's pose; before any
+        // marker named 001 to 005 there is none to follow.
+        if (imageObj != null)
+            modelObj.transform.parent = imageObj.transform;
     }
 
     void OnTrackingLost()
