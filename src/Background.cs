@@ -9,12 +9,12 @@ public class Background : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Any failure while reading, decoding or finding "Plane" is silently swallowed, so the caller
-	/// cannot tell whether the picture loaded.
+	/// Any failure while reading, decoding or finding "Plane" is only logged, so the caller cannot
+	/// tell whether the picture loaded.
 	/// </summary>
 	public void TexturesLoad(string imagePath){
 		try{
-		     FileStream file = new FileStream (imagePath, FileMode.Open, FileAccess.Read);//生成一个文件流对象
+		     using FileStream file = new FileStream (imagePath, FileMode.Open, FileAccess.Read);//生成一个文件流对象
 		     byte[] bytes = new byte[file.Length];
 		     file.Read (bytes, 0, (int)file.Length);
 
@@ -35,7 +35,8 @@ public class Background : MonoBehaviour {
 				 poselight = new PoseLight();
                  poselight.PlayPoseLight (pose_ID);
 			 }
-		}catch{
+		}catch(System.Exception error){
+			Debug.Log("log.TexturesLoad="+error.Message);
 		}
 	}
 }

@@ -59,6 +59,8 @@ public class Move : MonoBehaviour
 
             transform.rotation = rotation;
             transform.position = position;
+            isfar = false;
+            isnear = false;
         }
 
         movepos();

@@ -102,6 +102,7 @@ public class PrefabObjectCreate : MonoBehaviour {
         {
             //删除背景中的光
             Destroy(GameObject.Find("Light"));
+            Destroy(GameObject.Find(prefab));
             fag = string.Empty;
             //创建新的光
             string str = "Light";

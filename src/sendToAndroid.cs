@@ -15,9 +15,9 @@ public class sendToAndroid : MonoBehaviour {
 
 	public static void ReviceMessageFromUnity3D(string touchPoint,string sex){
 
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 
 		jo.Call ("ReviceMessageFromUnity3D", touchPoint+":"+sex);
 
@@ -25,9 +25,9 @@ public class sendToAndroid : MonoBehaviour {
 
 
 	public static void NotifyIOSAnnimationFinish(){
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 
 		jo.Call ("NotifyIOSAnnimationFinish","第一个Activity");
 
@@ -39,9 +39,9 @@ public class sendToAndroid : MonoBehaviour {
 
 	}
 	public static void ChangeClothFinishFromUnity3D(){
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("ChangeClothFinishFromUnity3D","第二个Activity");
 
 	}
@@ -51,9 +51,9 @@ public class sendToAndroid : MonoBehaviour {
 
 	}
 	public static void EnterSceneFinishFromUnity3D(){
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 
 		jo.Call ("EnterSceneFinishFromUnity3D","第三个Activity");
 
@@ -65,9 +65,9 @@ public class sendToAndroid : MonoBehaviour {
 
 	}
 	public static void EnterTouchFinishFromUnity3D(){
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 
 		jo.Call ("EnterTouchFinishFromUnity3D","第三个Activity");
 
@@ -80,9 +80,9 @@ public class sendToAndroid : MonoBehaviour {
 
 	}
 	public static void EnterPoseFinishFromUnity3D(){
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 
 		jo.Call ("EnterPoseFinishFromUnity3D","第三个Activity");
 

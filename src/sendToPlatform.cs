@@ -11,8 +11,8 @@ public class sendToPlatform : MonoBehaviour {
 	}
 
 	static void ChangeClothFinishFromUnity3D_Android(){
-        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
-        AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
+        using AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
       
 

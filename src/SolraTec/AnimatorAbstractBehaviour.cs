@@ -130,7 +130,7 @@ namespace SolraTec
 
 				if (!AnimatorPlay.clipName.ContainsKey (anim_Standby_Name)) {
 					
-					WWW bundle = new WWW(gbPath);
+					using WWW bundle = new WWW(gbPath);
 					yield return (bundle);
 					// Nothing catches this, so a download error ends the coroutine and no
 					// animation is applied.

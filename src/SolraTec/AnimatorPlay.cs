@@ -466,7 +466,7 @@ namespace SolraTec
 			bool bolAnnim = false;
 			float fTime = 0.0f;
 			fTime = animationObj [animNames].normalizedTime;
-			if (fTime.ToString ("0.0") == fint) {
+			if (fTime.ToString ("0.0", System.Globalization.CultureInfo.InvariantCulture) == fint) {
 				bolAnnim = true;
 			}
 			return bolAnnim;

@@ -33,7 +33,7 @@ namespace SolraTec
 			if (!string.IsNullOrEmpty (gbPath) && gbPath != "null") {
 				AudioClip newClip = null;
 				if (!MusicPlayer.clipMusicName.ContainsKey (audioName)) {
-					WWW bundle = new WWW (gbPath);
+					using WWW bundle = new WWW (gbPath);
 					yield return bundle;
 					if (bundle.error != null) {
 						throw new System.Exception ("WWW Music download error :" + bundle.error);

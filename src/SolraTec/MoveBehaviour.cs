@@ -164,11 +164,15 @@ namespace SolraTec
             }
 
             // Pinch zoom runs when either of the first two touches moves. The old positions are
-            // still from the last pinch on the first frame, so that frame's direction may be
-            // wrong.
+            // taken when the second finger comes down, so the first move compares against them.
             if (Input.touchCount > 1)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
+                if (Input.GetTouch(1).phase == TouchPhase.Began)
+                {
+                    oldPosition1 = Input.GetTouch(0).position;
+                    oldPosition2 = Input.GetTouch(1).position;
+                }
+                else if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
                 {
                     Vector2 newPosition1 = Input.GetTouch(0).position;
                     Vector2 newPosition2 = Input.GetTouch(1).position;

@@ -68,6 +68,8 @@ namespace SolraTec
                 tex.Apply();
                 byte[] bytes = texs.EncodeToPNG();
                 File.WriteAllBytes( fileName + ".png", bytes );
+                Destroy( tex );
+                Destroy( texs );
                 objImage.SetActive( true );
                 GUISkinStyle.capdiaplay = true;
             }

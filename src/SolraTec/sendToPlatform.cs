@@ -57,8 +57,8 @@ namespace SolraTec
         {
             // AndroidJavaClass works only in an Android player, so these calls fail on other
             // platforms.
-            AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
+            using AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
             // The argument is a fixed string, the same for each of these messages.
             jo.Call( "StartAPPFinishFromUnity3D", "第二个Activity" );
         }
@@ -67,8 +67,8 @@ namespace SolraTec
         /// </summary>
         private static void ChangeClothStartFromUnity3D_Android()
         {
-            AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
+            using AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
             jo.Call( "ChangeClothStartFromUnity3D", "第二个Activity" );
         }
 
@@ -77,8 +77,8 @@ namespace SolraTec
         /// </summary>
         private static void ChangeClothFinishFromUnity3D_Android()
         {
-            AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
+            using AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
             jo.Call( "ChangeClothFinishFromUnity3D", "第二个Activity" );
         }
         /// <summary>
@@ -86,8 +86,8 @@ namespace SolraTec
         /// </summary>
         private static void ChangeSceneFinishFromUnity3D_Android( string sceneName )
         {
-            AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
+            using AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
             // The only message that passes data: the scene name, e.g. "class_face".
             jo.Call( "ChangeSceneFinishFromUnity3D", sceneName );
         }
@@ -96,8 +96,8 @@ namespace SolraTec
         /// </summary>
         private static void DetectionFailedFromUnity3D_Android()
         {
-            AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
+            using AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" );
             // Called with no arguments, so the Java method must take none.
             jo.Call( "DetectionFailedFromUnity3D" );
         }
