@@ -412,9 +412,9 @@ namespace SolraTec
 			GetMessages.bolStandby = false;
 			GetMessages.bolBreath = false;
 			//摄像头拉回原点
-			float position_X = float.Parse (postion [0].ToString ());
-			float position_Y = float.Parse (postion [1].ToString ());
-			float position_Z = float.Parse (postion [2].ToString ());
+			float position_X = float.Parse (postion [0].ToString (), System.Globalization.CultureInfo.InvariantCulture);
+			float position_Y = float.Parse (postion [1].ToString (), System.Globalization.CultureInfo.InvariantCulture);
+			float position_Z = float.Parse (postion [2].ToString (), System.Globalization.CultureInfo.InvariantCulture);
 			//	摄像头切换到正面
 			objRoation.Rotation (Loading.GoModel);
 			if (Camera.main.transform.position.z != 22 || (Camera.main.transform.position.x != 0 || Camera.main.transform.position.y != 9)) {
