@@ -133,19 +133,10 @@ namespace UnityEngine
 
         internal AssetBundle(byte[] data)
         {
-            using (ZipArchive zip = new ZipArchive(new MemoryStream(Trim(data)), ZipArchiveMode.Read))
+            using (ZipArchive zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read))
                 foreach (ZipArchiveEntry e in zip.Entries)
                     using (Stream s = e.Open()) { MemoryStream ms = new MemoryStream(); s.CopyTo(ms); entries.Add(new KeyValuePair<string, byte[]>(e.FullName, ms.ToArray())); }
         }
-        /// <summary>Bytes after the archive's end record (a cipher's padding) are not part of it.</summary>
-        static byte[] Trim(byte[] data)
-        {
-            for (int i = data.Length - 22; i >= 0; i--)
-                if (data[i] == 0x50 && data[i + 1] == 0x4b && data[i + 2] == 5 && data[i + 3] == 6)
-                    return data.Take(i + 22 + (data[i + 20] | data[i + 21] << 8)).ToArray();
-            return data;
-        }
-
         public Object mainAsset { get { return entries.Count == 0 ? null : Get(entries[0].Key); } }
         public Object Load(string name, Type type)
         {
