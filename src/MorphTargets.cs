@@ -570,8 +570,9 @@ public class MorphTargets : MonoBehaviour {
 						} else {
 							pitch = fDegree * pi / (float)12;
 						}
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeLOri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.eyeLOri.z;
 						newVertices[j + index] = vecTmp;
@@ -583,8 +584,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.y = vecTmp.y - receiveMesssgesScript.eyeLOri.y;
 						float fDegree = attributeProgress[i] * 2 - 1;
 						float yaw = fDegree * pi / (float)9;
+						float oldX = vecTmp.x;
 						vecTmp.x = (float)Math.Cos(yaw) * vecTmp.x + (float)Math.Sin(yaw) * vecTmp.y;
-						vecTmp.y = -(float)Math.Sin(yaw) * vecTmp.x + (float)Math.Cos(yaw) * vecTmp.y;
+						vecTmp.y = -(float)Math.Sin(yaw) * oldX + (float)Math.Cos(yaw) * vecTmp.y;
 						vecTmp.x = vecTmp.x + receiveMesssgesScript.eyeLOri.x;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeLOri.y;
 						newVertices[j + index] = vecTmp;
@@ -601,8 +603,9 @@ public class MorphTargets : MonoBehaviour {
 						} else {
 							pitch = fDegree * pi / (float)12;
 						}
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeROri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.eyeROri.z;
 						newVertices[j + index] = vecTmp;
@@ -614,8 +617,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.y = vecTmp.y - receiveMesssgesScript.eyeROri.y;
 						float fDegree = attributeProgress[i] * 2 - 1;
 						float yaw = fDegree * pi / (float)9;
+						float oldX = vecTmp.x;
 						vecTmp.x = (float)Math.Cos(yaw) * vecTmp.x + (float)Math.Sin(yaw) * vecTmp.y;
-						vecTmp.y = -(float)Math.Sin(yaw) * vecTmp.x + (float)Math.Cos(yaw) * vecTmp.y;
+						vecTmp.y = -(float)Math.Sin(yaw) * oldX + (float)Math.Cos(yaw) * vecTmp.y;
 						vecTmp.x = vecTmp.x + receiveMesssgesScript.eyeROri.x;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeROri.y;
 						newVertices[j + index] = vecTmp;
@@ -627,8 +631,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.z = vecTmp.z - receiveMesssgesScript.teethUpperOri.z;
 						float fDegree = attributeProgress[i];
                         		float pitch = fDegree * pi / (float)18 ;
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.teethUpperOri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.teethUpperOri.z;
 						newVertices[j + index] = vecTmp;
@@ -641,8 +646,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.z = vecTmp.z - receiveMesssgesScript.teethLowerOri.z;
 						float fDegree = attributeProgress[i];
                         		float pitch = fDegree * pi / (float)18;
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.teethLowerOri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.teethLowerOri.z;
 						newVertices[j + index] = vecTmp;

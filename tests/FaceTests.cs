@@ -192,5 +192,22 @@ namespace Tests
             Phone.Do("functionName=ActionPlay;Path=" + Path.Combine(dir, "Girl_Pose_1.unity3d") + ";Postion=4,5,6");
             Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Main Camera").transform.position);
         }
+
+        [Fact]
+        public void CallFaceTurnsTheEyesTeethAndTongueAboutTheirPivotsWithoutChangingTheirDistance()
+        {
+            Player.Launch();
+            string dir = Player.Folder();
+            Player.Wear("Female", "all");
+            CallFace(dir, "{\"faceName\":\"Skin_Smile_G\",\"facePath\":\"" + Morph(dir, "smile", 1, new Vector3(1, 0, 0)) + "\",\"eyerRotate_x\":\"0.75\",\"eyerRotate_y\":\"0.25\","
+                        + "\"eyelRotate_x\":\"0.75\",\"eyelRotate_y\":\"0.25\",\"teethuRotate_x\":\"1\",\"teethdRotate_x\":\"1\"}");
+            // The placeholder parts sit at the origin; a turn about a pivot keeps their distance to it.
+            MorphTargets morph = ReceiveMessages.morphObjs;
+            foreach (var part in new[] { ("eye_l", morph.eyeLOri), ("eye_r", morph.eyeROri), ("teeth_u", morph.teethUpperOri), ("teeth_d", morph.teethLowerOri), ("tongue", morph.teethLowerOri) })
+            {
+                Assert.NotEqual(Vector3.zero, Head(part.Item1).vertices[0]);
+                Assert.Equal(part.Item2.magnitude, (Head(part.Item1).vertices[0] - part.Item2).magnitude, 4);
+            }
+        }
     }
 }

@@ -450,8 +450,9 @@ namespace SolraTec
 						else{
 							angle = s * pi / 12;
 						}
+						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
-						temp.z = -(float)Math.Sin(angle) * temp.y + (float)Math.Cos(angle) * temp.z;
+						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
 						temp.y += eyeLOri.y;
 						temp.z += eyeLOri.z;
 						
@@ -472,8 +473,9 @@ namespace SolraTec
 						// either way. Progress 0.5 gives no turn.
 						t = (attributeProgress[f] * 2f - 1.0f) * pi/9;
 						
+						float oldX = temp.x;
 						temp.x = (float)Math.Cos(t) * temp.x + (float)Math.Sin(t) * temp.y;
-						temp.y = -(float)Math.Sin(t) * temp.x + (float)Math.Cos(t) * temp.y;
+						temp.y = -(float)Math.Sin(t) * oldX + (float)Math.Cos(t) * temp.y;
 						temp.x += eyeLOri.x;
 						temp.y += eyeLOri.y;
 						
@@ -498,8 +500,9 @@ namespace SolraTec
 						else{
 							angle = s * pi / 12;
 						}
+						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
-						temp.z = -(float)Math.Sin(angle) * temp.y + (float)Math.Cos(angle) * temp.z;
+						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
 						temp.y += eyeROri.y;
 						temp.z += eyeROri.z;
 						
@@ -519,8 +522,9 @@ namespace SolraTec
 						temp.y -= eyeROri.y;
 						t = (attributeProgress[f] * 2f - 1.0f) * pi/9;
 						
+						float oldX = temp.x;
 						temp.x = (float)Math.Cos(t) * temp.x + (float)Math.Sin(t) * temp.y;
-						temp.y = (float)-Math.Sin(t) * temp.x + (float)Math.Cos(t) * temp.y;
+						temp.y = (float)-Math.Sin(t) * oldX + (float)Math.Cos(t) * temp.y;
 						temp.x += eyeROri.x;
 						temp.y += eyeROri.y;
 						
@@ -540,8 +544,9 @@ namespace SolraTec
 						// Teeth open by progress * pi/18, so progress 1 turns them 10 degrees.
 						// Unlike the eyes, no offset is applied, so 0 means closed.
 						float angle = (attributeProgress[f] ) * pi/18;
+						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
-						temp.z = -(float)Math.Sin(angle) * temp.y + (float)Math.Cos(angle) * temp.z;
+						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
 						temp.y += teethUpperOri.y;
 						temp.z += teethUpperOri.z;
 						
@@ -559,8 +564,9 @@ namespace SolraTec
 						temp.y -= teethLowerOri.y ;
 						temp.z -= teethLowerOri.z ;
 						float angle = (attributeProgress[f] ) * pi/18;
+						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
-						temp.z = -(float)Math.Sin(angle) * temp.y + (float)Math.Cos(angle) * temp.z;
+						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
 						temp.y += teethLowerOri.y;
 						temp.z += teethLowerOri.z;
 						
@@ -580,8 +586,9 @@ namespace SolraTec
 						temp.y -= teethLowerOri.y ;
 						temp.z -= teethLowerOri.z ;
 						float angle = (attributeProgress[f] ) * pi/18;
+						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
-						temp.z = -(float)Math.Sin(angle) * temp.y + (float)Math.Cos(angle) * temp.z;
+						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
 						temp.y += teethLowerOri.y;
 						temp.z += teethLowerOri.z;
 						
