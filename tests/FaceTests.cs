@@ -209,5 +209,20 @@ namespace Tests
                 Assert.Equal(part.Item2.magnitude, (Head(part.Item1).vertices[0] - part.Item2).magnitude, 4);
             }
         }
+
+        [Fact]
+        public void EachCallFaceReleasesTheMeshesTheLastOneMade()
+        {
+            Player.Launch();
+            string dir = Player.Folder();
+            Player.Wear("Female", "all");
+            string smile = Morph(dir, "smile", 1, new Vector3(1, 0, 0));
+            CallFace(dir, Face("Skin_Smile_G", smile, "0.75", "1"));
+            Mesh last = ReceiveMessages.morphObjs.meshDic["skin"];
+            CallFace(dir, Face("Skin_Smile_G", smile, "0.75", "1"));
+            Engine.Step(1);
+            Assert.True(last == null);
+            Assert.False(ReceiveMessages.morphObjs.meshDic["skin"] == null);
+        }
     }
 }

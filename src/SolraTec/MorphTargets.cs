@@ -330,6 +330,8 @@ namespace SolraTec
 			modelName = "M";
 		}
 
+		// The last call's meshes are released before this call makes new ones.
+		foreach( Mesh oldMesh in meshDic.Values ) Destroy( oldMesh );
 		meshDic = new Dictionary<string, Mesh>();
 
 		for( int u = 0; u < CreateCloth.HeadModelName.Length ; u ++ ){
