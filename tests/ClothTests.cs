@@ -182,5 +182,15 @@ namespace Tests
             Assert.NotNull(GameObject.Find("coat1"));
             Assert.Equal(3, Player.Calls("ChangeClothFinishFromUnity3D").Count);
         }
+
+        [Fact]
+        public void ChangeClothLetsGoOfTheModelJsonSoTheActivityCanWriteItAgain()
+        {
+            string json = Path.Combine(dir, "model.json");
+            File.WriteAllText(json, "{\"modelGender\":\"Female\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
+            Phone.Do("functionName=ChangeCloth;clothsName=all;fileContent=" + json);
+            Engine.Step(4);
+            using (File.Open(json, FileMode.Open, FileAccess.Write, FileShare.None)) { }
+        }
     }
 }

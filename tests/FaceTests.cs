@@ -95,6 +95,8 @@ namespace Tests
             CallFace(dir, Face("Skin_Frown_G", Morph(dir, "frown", 3, new Vector3(0, 0, 1)), "0.75", "0"));
             Assert.Equal(Vector3.zero, Head("skin").vertices[1]);
             Assert.Equal(new Vector3(0, 0, 1), Head("skin").vertices[3]);
+            // The face file is read and let go, so the activity can write it again.
+            using (File.Open(Path.Combine(dir, "faces.json"), FileMode.Open, FileAccess.Write, FileShare.None)) { }
             Vector3[] eye = Head("eye_r").vertices;
             Phone.Do("functionName=CallFace;path=" + Path.Combine(dir, "missing.json"));
             Assert.Contains(Engine.Log, l => l.StartsWith("log.FaceJson_Error_Path="));

@@ -43,6 +43,7 @@ namespace SolraTec
                         sr = File.OpenText(filepath);
 
                         string jsonbody = sr.ReadToEnd();
+                        sr.Close();
                         JsonData jsontext = JsonMapper.ToObject(jsonbody);
                         // Missing keys throw into the catch below. Any data parsed before that
                         // point is still passed on.
@@ -147,6 +148,7 @@ namespace SolraTec
                     sr = File.OpenText(filepath);
 
                     jsonbody = sr.ReadToEnd();
+                    sr.Close();
                 }
             }
             return jsonbody;
