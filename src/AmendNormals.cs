@@ -39,7 +39,7 @@ public class AmendNormals : MonoBehaviour
 			Vector3[] nors =  sourceMesh.normals;
 			// The binary data must hold at least vertexCount * 3 floats in mesh vertex order;
 			// fewer makes ReadSingle throw partway, before the mesh is updated.
-			for (ushort i = 0; i < sourceMesh.vertexCount; ++i) 
+			for (int i = 0; i < sourceMesh.vertexCount; ++i) 
 			{
 				Vector3 v3 = nors[i];
 				v3.x = reader.ReadSingle();
@@ -79,16 +79,16 @@ public class AmendNormals : MonoBehaviour
             _blendShapes[ir] = new BlendShape();                   //为数组赋值
 
             line = sr.ReadLine();
-            // Counts and indices are parsed as Int16 and then cast to ushort, so a value above
-            // 32767 fails to parse.
-            ushort vertexesCount = (ushort)System.Int16.Parse(line);
+            // Counts and indices are parsed as UInt16, as CreateMorphFile writes them, so values up
+            // to 65535 read back.
+            ushort vertexesCount = System.UInt16.Parse(line);
             List<BlendShapeVertex> buildVerts = new List<BlendShapeVertex>(vertexesCount);
             for (ushort i = 0; i < vertexesCount; ++i)
             {
                 line = sr.ReadLine();
 
                 BlendShapeVertex v = new BlendShapeVertex();                               //new一个BlendShapeVertex对象
-                v.originalIndex = (ushort)System.Int16.Parse(line);                        //将数值解析
+                v.originalIndex = System.UInt16.Parse(line);                        //将数值解析
 
                 line = sr.ReadLine();
                 v.position.x = System.Single.Parse(line);                                  //读取数值指针下移
@@ -124,9 +124,9 @@ public class AmendNormals : MonoBehaviour
             for (ushort ir = 0; ir < count; ++ir)
             {
                 BlendShape bs = _blendShapes[ir];
-                for (ushort i = 0; i < sourceMesh.vertexCount; i++)
+                for (int i = 0; i < sourceMesh.vertexCount; i++)
                 {
-                    for (ushort j = 0; j < bs.vertices.Length; j++)
+                    for (int j = 0; j < bs.vertices.Length; j++)
                     {
                         // A mesh vertex matches a dumped vertex when every axis differs by less
                         // than 0.001; the first match wins, so split vertices sharing a position
@@ -183,10 +183,10 @@ public class AmendNormals : MonoBehaviour
             Vector3[] verts = _workingMesh.vertices;
             Vector3[] nors = _workingMesh.normals;
             List<BlendShapeVertex> buildVerts = new List<BlendShapeVertex>(_workingMesh.vertexCount);
-            for (ushort i = 0; i < _workingMesh.vertexCount; ++i)
+            for (int i = 0; i < _workingMesh.vertexCount; ++i)
             {
                 BlendShapeVertex v = new BlendShapeVertex();
-                v.originalIndex = i;
+                v.originalIndex = (ushort)i;
                 v.position = verts[i];
                 v.normal = nors[i];
                 buildVerts.Add(v);

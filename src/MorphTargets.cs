@@ -480,18 +480,21 @@ public class MorphTargets : MonoBehaviour {
 		int id = int.Parse(animDict[animName]);
 		for (int j = 0; j < _animations[id].nAttr; j++) {
 			int nIdx = int.Parse(morphDict[_animations[id].attrVal[j].attrName]);
-			attributeProgress[nIdx] = _animations[id].attrVal[j].values[(int)(_animations[id].frames * playProgress)];
+			attributeProgress[nIdx] = _animations[id].attrVal[j].values[Mathf.Min((int)(_animations[id].frames * playProgress), _animations[id].frames - 1)];
 		}
 
 		SetMorph();
 	}
 
 	/// <summary>
-	/// The source and working mesh are both taken from the renderer's shared mesh.
+	/// The source mesh is a copy of the renderer's shared mesh as it is now; the working mesh is the
+	/// shared mesh itself.
 	/// </summary>
 	public void SetSmr(SkinnedMeshRenderer smrIn) {
 		smr = smrIn;
-		sourceMesh = smr.sharedMesh;
+		sourceMesh = new Mesh();
+		sourceMesh.vertices = smr.sharedMesh.vertices;
+		sourceMesh.normals = smr.sharedMesh.normals;
 		_workingMesh = smr.sharedMesh;
 	}
 
@@ -1391,6 +1394,7 @@ public class MorphTargets : MonoBehaviour {
 		int nFace = int.Parse(s);
 
 		string[] coordinateTmp = new string[n1];
+		int nCoord = 0;
 		for (ushort i = 0; i < nFace; i++) {
 			s = sr1.ReadLine();
 			ushort n3 = (ushort)(Int16.Parse(s));
@@ -1399,9 +1403,9 @@ public class MorphTargets : MonoBehaviour {
 				string xV = sr1.ReadLine();
 				string yV = sr1.ReadLine();
 				string zV = sr1.ReadLine();
-				// The slot is the vertex's position within its face, so later faces overwrite
-				// earlier slots.
-				coordinateTmp[j] = xV + " " + yV + " " + zV;
+				// The slots are filled in file order across all faces, so each face follows the
+				// one before it.
+				coordinateTmp[nCoord++] = xV + " " + yV + " " + zV;
 				s = sr1.ReadLine();
 				s = sr1.ReadLine();
 				s = sr1.ReadLine();
