@@ -1122,14 +1122,16 @@ public class MorphTargets : MonoBehaviour {
 		attributes = new string[nAttr];
 		attributeProgress = new float[nAttr];
 		_blendShapes = new BlendShape[nAttr];
+		morphDict.Clear();
 		
 		for (ushort i = 0; i < nAttr; i++) {
 			_blendShapes[i] = new BlendShape();
 			s = sr.ReadLine();
 			
 			attributes[i] = s;
-			// morphDict stores the attribute slot as a string that callers parse back. Add throws
-			// on a duplicate name, so loading twice into the same dictionary fails.
+			// morphDict stores the attribute slot as a string that callers parse back. It is
+			// cleared above, as the attributes are, so a file loaded again reads anew; Add throws
+			// only on a name repeated in the file.
 			morphDict.Add(s, i.ToString());
 
 			attributeProgress[i] = 0.0f;
@@ -1175,6 +1177,7 @@ public class MorphTargets : MonoBehaviour {
 		int nAnim = int.Parse(s);
 
 		_animations = new AnimationDef[nAnim];
+		animDict.Clear();
 		for (int i = 0; i < nAnim; i++) {
 			_animations[i] = new AnimationDef();
 			s = sr.ReadLine();
