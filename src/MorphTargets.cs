@@ -480,18 +480,21 @@ public class MorphTargets : MonoBehaviour {
 		int id = int.Parse(animDict[animName]);
 		for (int j = 0; j < _animations[id].nAttr; j++) {
 			int nIdx = int.Parse(morphDict[_animations[id].attrVal[j].attrName]);
-			attributeProgress[nIdx] = _animations[id].attrVal[j].values[(int)(_animations[id].frames * playProgress)];
+			attributeProgress[nIdx] = _animations[id].attrVal[j].values[Mathf.Min((int)(_animations[id].frames * playProgress), _animations[id].frames - 1)];
 		}
 
 		SetMorph();
 	}
 
 	/// <summary>
-	/// The source and working mesh are both taken from the renderer's shared mesh.
+	/// The source mesh is a copy of the renderer's shared mesh as it is now; the working mesh is the
+	/// shared mesh itself.
 	/// </summary>
 	public void SetSmr(SkinnedMeshRenderer smrIn) {
 		smr = smrIn;
-		sourceMesh = smr.sharedMesh;
+		sourceMesh = new Mesh();
+		sourceMesh.vertices = smr.sharedMesh.vertices;
+		sourceMesh.normals = smr.sharedMesh.normals;
 		_workingMesh = smr.sharedMesh;
 	}
 
@@ -570,8 +573,9 @@ public class MorphTargets : MonoBehaviour {
 						} else {
 							pitch = fDegree * pi / (float)12;
 						}
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeLOri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.eyeLOri.z;
 						newVertices[j + index] = vecTmp;
@@ -583,8 +587,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.y = vecTmp.y - receiveMesssgesScript.eyeLOri.y;
 						float fDegree = attributeProgress[i] * 2 - 1;
 						float yaw = fDegree * pi / (float)9;
+						float oldX = vecTmp.x;
 						vecTmp.x = (float)Math.Cos(yaw) * vecTmp.x + (float)Math.Sin(yaw) * vecTmp.y;
-						vecTmp.y = -(float)Math.Sin(yaw) * vecTmp.x + (float)Math.Cos(yaw) * vecTmp.y;
+						vecTmp.y = -(float)Math.Sin(yaw) * oldX + (float)Math.Cos(yaw) * vecTmp.y;
 						vecTmp.x = vecTmp.x + receiveMesssgesScript.eyeLOri.x;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeLOri.y;
 						newVertices[j + index] = vecTmp;
@@ -601,8 +606,9 @@ public class MorphTargets : MonoBehaviour {
 						} else {
 							pitch = fDegree * pi / (float)12;
 						}
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeROri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.eyeROri.z;
 						newVertices[j + index] = vecTmp;
@@ -614,8 +620,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.y = vecTmp.y - receiveMesssgesScript.eyeROri.y;
 						float fDegree = attributeProgress[i] * 2 - 1;
 						float yaw = fDegree * pi / (float)9;
+						float oldX = vecTmp.x;
 						vecTmp.x = (float)Math.Cos(yaw) * vecTmp.x + (float)Math.Sin(yaw) * vecTmp.y;
-						vecTmp.y = -(float)Math.Sin(yaw) * vecTmp.x + (float)Math.Cos(yaw) * vecTmp.y;
+						vecTmp.y = -(float)Math.Sin(yaw) * oldX + (float)Math.Cos(yaw) * vecTmp.y;
 						vecTmp.x = vecTmp.x + receiveMesssgesScript.eyeROri.x;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.eyeROri.y;
 						newVertices[j + index] = vecTmp;
@@ -627,8 +634,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.z = vecTmp.z - receiveMesssgesScript.teethUpperOri.z;
 						float fDegree = attributeProgress[i];
                         		float pitch = fDegree * pi / (float)18 ;
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.teethUpperOri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.teethUpperOri.z;
 						newVertices[j + index] = vecTmp;
@@ -641,8 +649,9 @@ public class MorphTargets : MonoBehaviour {
 						vecTmp.z = vecTmp.z - receiveMesssgesScript.teethLowerOri.z;
 						float fDegree = attributeProgress[i];
                         		float pitch = fDegree * pi / (float)18;
+						float oldY = vecTmp.y;
 						vecTmp.y = (float)Math.Cos(pitch) * vecTmp.y + (float)Math.Sin(pitch) * vecTmp.z;
-						vecTmp.z = -(float)Math.Sin(pitch) * vecTmp.y + (float)Math.Cos(pitch) * vecTmp.z;
+						vecTmp.z = -(float)Math.Sin(pitch) * oldY + (float)Math.Cos(pitch) * vecTmp.z;
 						vecTmp.y = vecTmp.y + receiveMesssgesScript.teethLowerOri.y;
 						vecTmp.z = vecTmp.z + receiveMesssgesScript.teethLowerOri.z;
 						newVertices[j + index] = vecTmp;
@@ -1113,14 +1122,16 @@ public class MorphTargets : MonoBehaviour {
 		attributes = new string[nAttr];
 		attributeProgress = new float[nAttr];
 		_blendShapes = new BlendShape[nAttr];
+		morphDict.Clear();
 		
 		for (ushort i = 0; i < nAttr; i++) {
 			_blendShapes[i] = new BlendShape();
 			s = sr.ReadLine();
 			
 			attributes[i] = s;
-			// morphDict stores the attribute slot as a string that callers parse back. Add throws
-			// on a duplicate name, so loading twice into the same dictionary fails.
+			// morphDict stores the attribute slot as a string that callers parse back. It is
+			// cleared above, as the attributes are, so a file loaded again reads anew; Add throws
+			// only on a name repeated in the file.
 			morphDict.Add(s, i.ToString());
 
 			attributeProgress[i] = 0.0f;
@@ -1166,6 +1177,7 @@ public class MorphTargets : MonoBehaviour {
 		int nAnim = int.Parse(s);
 
 		_animations = new AnimationDef[nAnim];
+		animDict.Clear();
 		for (int i = 0; i < nAnim; i++) {
 			_animations[i] = new AnimationDef();
 			s = sr.ReadLine();
@@ -1385,6 +1397,7 @@ public class MorphTargets : MonoBehaviour {
 		int nFace = int.Parse(s);
 
 		string[] coordinateTmp = new string[n1];
+		int nCoord = 0;
 		for (ushort i = 0; i < nFace; i++) {
 			s = sr1.ReadLine();
 			ushort n3 = (ushort)(Int16.Parse(s));
@@ -1393,9 +1406,9 @@ public class MorphTargets : MonoBehaviour {
 				string xV = sr1.ReadLine();
 				string yV = sr1.ReadLine();
 				string zV = sr1.ReadLine();
-				// The slot is the vertex's position within its face, so later faces overwrite
-				// earlier slots.
-				coordinateTmp[j] = xV + " " + yV + " " + zV;
+				// The slots are filled in file order across all faces, so each face follows the
+				// one before it.
+				coordinateTmp[nCoord++] = xV + " " + yV + " " + zV;
 				s = sr1.ReadLine();
 				s = sr1.ReadLine();
 				s = sr1.ReadLine();

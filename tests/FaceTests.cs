@@ -95,6 +95,8 @@ namespace Tests
             CallFace(dir, Face("Skin_Frown_G", Morph(dir, "frown", 3, new Vector3(0, 0, 1)), "0.75", "0"));
             Assert.Equal(Vector3.zero, Head("skin").vertices[1]);
             Assert.Equal(new Vector3(0, 0, 1), Head("skin").vertices[3]);
+            // The face file is read and let go, so the activity can write it again.
+            using (File.Open(Path.Combine(dir, "faces.json"), FileMode.Open, FileAccess.Write, FileShare.None)) { }
             Vector3[] eye = Head("eye_r").vertices;
             Phone.Do("functionName=CallFace;path=" + Path.Combine(dir, "missing.json"));
             Assert.Contains(Engine.Log, l => l.StartsWith("log.FaceJson_Error_Path="));
@@ -191,6 +193,38 @@ namespace Tests
             // Away from (0, 9, 22) the camera stays where it is.
             Phone.Do("functionName=ActionPlay;Path=" + Path.Combine(dir, "Girl_Pose_1.unity3d") + ";Postion=4,5,6");
             Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Main Camera").transform.position);
+        }
+
+        [Fact]
+        public void CallFaceTurnsTheEyesTeethAndTongueAboutTheirPivotsWithoutChangingTheirDistance()
+        {
+            Player.Launch();
+            string dir = Player.Folder();
+            Player.Wear("Female", "all");
+            CallFace(dir, "{\"faceName\":\"Skin_Smile_G\",\"facePath\":\"" + Morph(dir, "smile", 1, new Vector3(1, 0, 0)) + "\",\"eyerRotate_x\":\"0.75\",\"eyerRotate_y\":\"0.25\","
+                        + "\"eyelRotate_x\":\"0.75\",\"eyelRotate_y\":\"0.25\",\"teethuRotate_x\":\"1\",\"teethdRotate_x\":\"1\"}");
+            // The placeholder parts sit at the origin; a turn about a pivot keeps their distance to it.
+            MorphTargets morph = ReceiveMessages.morphObjs;
+            foreach (var part in new[] { ("eye_l", morph.eyeLOri), ("eye_r", morph.eyeROri), ("teeth_u", morph.teethUpperOri), ("teeth_d", morph.teethLowerOri), ("tongue", morph.teethLowerOri) })
+            {
+                Assert.NotEqual(Vector3.zero, Head(part.Item1).vertices[0]);
+                Assert.Equal(part.Item2.magnitude, (Head(part.Item1).vertices[0] - part.Item2).magnitude, 4);
+            }
+        }
+
+        [Fact]
+        public void EachCallFaceReleasesTheMeshesTheLastOneMade()
+        {
+            Player.Launch();
+            string dir = Player.Folder();
+            Player.Wear("Female", "all");
+            string smile = Morph(dir, "smile", 1, new Vector3(1, 0, 0));
+            CallFace(dir, Face("Skin_Smile_G", smile, "0.75", "1"));
+            Mesh last = ReceiveMessages.morphObjs.meshDic["skin"];
+            CallFace(dir, Face("Skin_Smile_G", smile, "0.75", "1"));
+            Engine.Step(1);
+            Assert.True(last == null);
+            Assert.False(ReceiveMessages.morphObjs.meshDic["skin"] == null);
         }
     }
 }
