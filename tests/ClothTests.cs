@@ -165,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AMissingJsonClearsTheOutfitAnUnreadableBundleStopsQuietlyAndLaterCommandsWork()
+        public void AMissingJsonClearsTheOutfitAnUnreadableBundleIsLeftOutAndEachChangeFinishes()
         {
             Player.Scene("class_cloth");
             Dress("Female", "all", "", "coat1");
@@ -175,12 +175,25 @@ namespace Tests
             Assert.DoesNotContain(Engine.Log, l => l.StartsWith("NullReferenceException"));
             Assert.Null(GameObject.Find("coat1"));
             Assert.Equal(2, Player.Calls("ChangeClothFinishFromUnity3D").Count);
-            Dress("Female", "all", "", dir + "/missing/gone.unity3d");
+            Dress("Female", "all", "", "pants1", dir + "/missing/gone.unity3d");
             Assert.Null(GameObject.Find("gone"));
-            Assert.Equal(2, Player.Calls("ChangeClothFinishFromUnity3D").Count);
+            Assert.NotNull(GameObject.Find("pants1"));
+            Assert.Equal(3, Player.Calls("ChangeClothFinishFromUnity3D").Count);
             Dress("Female", "all", "", "coat1");
             Assert.NotNull(GameObject.Find("coat1"));
-            Assert.Equal(3, Player.Calls("ChangeClothFinishFromUnity3D").Count);
+            Assert.Equal(4, Player.Calls("ChangeClothFinishFromUnity3D").Count);
+        }
+
+        [Fact]
+        public void AFileContentPathHoldingAnEqualsSignIsReadWhole()
+        {
+            Player.Scene("class_cloth");
+            string json = Path.Combine(dir, "a=b", "model.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(json));
+            File.WriteAllText(json, "{\"modelGender\":\"Male\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
+            Phone.Do("functionName=ChangeCloth;clothsName=all;fileContent=" + json);
+            Engine.Step(4);
+            Assert.True(Loading.GoMale.activeSelf);
         }
     }
 }

@@ -621,11 +621,14 @@ namespace SolraTec
 
             yield return bundle;
 
-            if (bundle.error != null) { yield break; }
+            // A failed item leaves the list MaterialBones waits on, so the rest of the outfit still
+            // completes and the platform is told.
+            if (bundle.error != null) { bundle.Dispose(); clothObjectList.Remove(gbName + ";" + gbPath); if (number == count) bolBones = true; yield break; }
 
             TextAsset txt = bundle.assetBundle.Load(strFile, typeof(TextAsset)) as TextAsset;
             // Unload(false) frees the outer bundle but keeps the already-loaded TextAsset usable.
             bundle.assetBundle.Unload(false);
+            bundle.Dispose();
 
             byte[] data = txt.bytes;
             byte[] decryptedData = Decryption(data);
@@ -725,11 +728,12 @@ namespace SolraTec
                 for (int i = 0; i < allClothslist.Count; i++)
                 {
                     GameObject obj = allClothslist[i].gameObject;
+                    obj.layer = 0;
 
                     foreach (Transform tr in obj.transform)
                     {
-                        // Only the direct children of each listed object are reset, and the list
-                        // already contains every descendant.
+                        // Each listed object and its direct children are reset; the list already
+                        // contains every descendant, the outfit's root too.
                         tr.gameObject.layer = 0;
                     }
                 }
@@ -853,7 +857,8 @@ namespace SolraTec
                     Mesh mesh1 = new Mesh();//保存原始model各部件的顶点
                     // The snapshot is a fresh Mesh holding copies of the current vertices and
                     // normals. Remove then Add replaces any earlier entry instead of throwing on a
-                    // duplicate key.
+                    // duplicate key; the snapshot it replaces is destroyed.
+                    if (ReceiveMessages.morphObjs.sourceMeshDic.ContainsKey(bodyName)) Destroy(ReceiveMessages.morphObjs.sourceMeshDic[bodyName]);
                     ReceiveMessages.morphObjs.sourceMeshDic.Remove(bodyName);
                     ReceiveMessages.morphObjs.sourceMeshDic.Add(bodyName, mesh1);
 

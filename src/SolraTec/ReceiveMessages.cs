@@ -57,12 +57,12 @@ namespace SolraTec
             // A fresh dictionary for each message, so keys from the previous message don't carry
             // over.
             paraDic = new Dictionary<string, string>();//清空内存
-            // The format is "key=value;key=value". Pieces without '=' are skipped, only the text
-            // up to a second '=' is kept as the value, and a duplicate key makes Add throw.
+            // The format is "key=value;key=value". Pieces without '=' are skipped, the value is
+            // everything after the first '=', and a duplicate key makes Add throw.
             string[] parmsList = parms.Split( ';' );
             foreach ( string parmsInfo in parmsList )
             {
-                string[] singleParm = parmsInfo.Split( '=' );
+                string[] singleParm = parmsInfo.Split( new char[] { '=' }, 2 );
                 if ( singleParm.Length < 2 )
                 {
                     continue;
