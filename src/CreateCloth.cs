@@ -183,6 +183,7 @@ public class CreateCloth : MonoBehaviour
         oldconfigcloths = "null";
         oldconfigattachment = "null";
         objSex = string.Empty;
+        oldheadModelPath = null;
     }
 
     /// <summary>
@@ -513,8 +514,9 @@ public class CreateCloth : MonoBehaviour
     /// <summary>
     /// Loads one encrypted item in two stages. The outer bundle holds a TextAsset named after the
     /// file, and its bytes, once decrypted, are a second bundle whose main asset is the item. The
-    /// outer bundle is unloaded as soon as its bytes are read. On a download error the coroutine
-    /// stops and bolBones is never set by this load.
+    /// outer bundle is unloaded as soon as its bytes are read. On a download error the item leaves
+    /// clothObjectList, so Update waits only on the others, and the last-started load still sets
+    /// bolBones.
     /// </summary>
     IEnumerator BonesCreateBundle(string gbName, string gbPath, string strFile, int number, int count)
     {
@@ -525,10 +527,17 @@ public class CreateCloth : MonoBehaviour
         yield return bundle;
         if (bundle.error != null)
         {
+            bundle.Dispose();
+            clothObjectList.Remove(gbName + ";" + gbPath);
+            if (number == count)
+            {
+                bolBones = true;
+            }
             yield break;
         }
         var txt = bundle.assetBundle.Load(strFile, typeof(TextAsset)) as TextAsset;
         bundle.assetBundle.Unload(false);//Release memory
+        bundle.Dispose();
         
         byte[] data = txt.bytes;
         byte[] decryptedData = Decryption(data);
@@ -625,6 +634,7 @@ public class CreateCloth : MonoBehaviour
             for (int i = 0; i < allClothslist.Count; i++)
             {
                 GameObject tempobj = allClothslist[i].gameObject;               
+                tempobj.layer = 0;
                 foreach (Transform tran in tempobj.transform)
                 {
                     tran.gameObject.layer = 0;
@@ -843,7 +853,9 @@ public class CreateCloth : MonoBehaviour
                 SkinnedMeshRenderer workingSkinRenderer = (SkinnedMeshRenderer)workingModel.GetComponent(typeof(SkinnedMeshRenderer));
                 Mesh sourceMesh = new Mesh();
                 // Takes a new copy of the current vertices and normals as the morph base for each
-                // head part. The working mesh is the shared mesh itself.
+                // head part. The working mesh is the shared mesh itself. The copy it replaces is
+                // destroyed.
+                if (morph.sourceMeshDic.ContainsKey(workingModelName)) Destroy(morph.sourceMeshDic[workingModelName]);
                 morph.sourceMeshDic.Remove(workingModelName);
                 morph.sourceMeshDic.Add(workingModelName, sourceMesh);
                 morph.sourceMeshDic.Remove(workingModelName);
@@ -1028,6 +1040,7 @@ public class CreateCloth : MonoBehaviour
         if (theSourceFile.Exists == false)
         {
             print("Error =" + featureName);
+            return;
         }
         FileStream fs = new FileStream(filePath,
                                        FileMode.Open, FileAccess.Read);

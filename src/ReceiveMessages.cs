@@ -118,16 +118,16 @@ public class ReceiveMessages:MonoBehaviour
 	}//接“FrameworkManager”类的回调
 
 	/// <summary>
-	/// Commands come from the host as "key=value;key=value" with a required functionName key. A
-	/// pair without '=' fails on paras[1], a repeated key throws on Add, and an unknown
-	/// functionName is ignored.
+	/// Commands come from the host as "key=value;key=value" with a required functionName key. The
+	/// value is everything after the first '='. A pair without '=' fails on paras[1], a repeated
+	/// key throws on Add, and an unknown functionName is ignored.
 	/// </summary>
 	public void SendMessage(string parms)
 	{
 		Dictionary<string,string> paraDic=new Dictionary<string,string>();
 		string[] str = parms.Split (';');
 		foreach(string s in str){
-			string[] paras = s.Split ('=');
+			string[] paras = s.Split (new char[]{'='}, 2);
 			string key = paras[0];
 			string value = paras[1];
 			paraDic.Add(key,value);
@@ -449,9 +449,11 @@ public class ReceiveMessages:MonoBehaviour
 		ModelJson = new GetModelJson ();
 		bodyinfo = ModelJson.GetJsonInfo(path);
 
-		// Description layout: [0] body name ("Female"/"Male"), [1] bone bundle path, [2] head
-		// model folder, then entries "bundlePath;partName". An empty or "null" body name cancels
-		// the load, and empty or "null" parts are skipped.
+		// Description layout (GetModelJson.GetJsonInfo): [0] body name ("Female"/"Male"), [1] head
+		// model folder, [2] bone bundle path, then entries "bundlePath;partName". The two locals
+		// below hold [1] and [2] under each other's names, and the call hands each to the matching
+		// parameter. An empty or "null" body name cancels the load, and empty or "null" parts are
+		// skipped.
 		string[] str1 = bodyinfo.ToArray();
 		str = str1[0].ToString();
 		string BonePath = str1[1].ToString();
@@ -495,21 +497,22 @@ public class ReceiveMessages:MonoBehaviour
 		// A replacement Morph object takes over the "Morph" name, and this component's morphObj is
 		// pointed at it.
 		if(GameObject.Find("NewMorph") != null){
+			GameObject newMorph = GameObject.Find("NewMorph");
 			GameObject.Destroy(GameObject.Find("Morph"));
-			GameObject.Find("NewMorph").name = "Morph";
+			newMorph.name = "Morph";
 
 			ReceiveMessages rm=(ReceiveMessages)GameObject.Find("ReceiveMessages").GetComponent(typeof(ReceiveMessages));
-			MorphTargets mt=(MorphTargets)GameObject.Find("Morph").GetComponent(typeof(MorphTargets));
+			MorphTargets mt=(MorphTargets)newMorph.GetComponent(typeof(MorphTargets));
 			rm.morphObj = mt;
 		}
 		
-		// The combined mesh is built only when every listed part has arrived: material count plus
-		// hair and glasses count must equal bodyList.Count. A part with several materials adds
-		// more than one to the count, which can also trigger this test.
+		// The combined mesh is built only when every listed part has arrived: the number of parts
+		// combined (one instance with submesh 0 each) plus hair and glasses count must equal
+		// bodyList.Count.
 		if((bodyList != null)&&(materials != null)){
 			bool bol = true;
 			int num = 0;
-			num = materials.Count + hairCount + eyeglassesCount;
+			num = combineInstances.Count(ci => ci.subMeshIndex == 0) + hairCount + eyeglassesCount;
 			if(bodyList.Count == num&&num!=0){
 				foreach(string s in bodyList){
 					if(s != null){
@@ -1113,8 +1116,8 @@ public class ReceiveMessages:MonoBehaviour
 				// 1 to 7.
 				int str = gg.Next(1,9);
 				clothsMusic = currentRunningModle.name+"_"+str;
-				if(clothsMusic == "Man_8"){
-					clothsMusic = "Man_7";
+				if(clothsMusic == "Male_8"){
+					clothsMusic = "Male_7";
 				}
 				PlayMusic(clothsMusic);
 			}
@@ -1185,9 +1188,8 @@ public class ReceiveMessages:MonoBehaviour
 	}
 	/// <summary>
 	/// Coroutine that loads the body skeleton (only when the requested body differs from the one
-	/// already built) and then starts loading every clothing part. Note the callers pass BonePath
-	/// as the fourth argument, so here headModlePath receives the bone bundle path and BonePath
-	/// receives the head model path.
+	/// already built) and then starts loading every clothing part. headModlePath receives the head
+	/// model folder and BonePath the bone bundle path.
 	/// </summary>
 	private IEnumerator generateBones(List<string> bodyList, string headModlePath, string gbName, string BonePath) {
         // A new skeleton is built when no body exists yet or the requested body name differs from
@@ -1208,9 +1210,10 @@ public class ReceiveMessages:MonoBehaviour
             WWW bundle = new WWW(BonePath);
             yield return bundle;
             // On a download error the coroutine stops here, so generateBodyList never runs and
-            // Update's material count never matches bodyList; the swap stays pending.
+            // Update's part count never matches bodyList; the swap stays pending.
             if (bundle.error != null)
             {
+                bundle.Dispose();
                 yield break;
             }
             // The asset inside the bundle is named after the file name up to its first dot, for
@@ -1221,6 +1224,7 @@ public class ReceiveMessages:MonoBehaviour
             // Unloading with false frees the bundle but keeps the loaded TextAsset, whose bytes
             // are still needed below.
             bundle.assetBundle.Unload(false);
+            bundle.Dispose();
 
             byte[] data = txt.bytes;
             byte[] decryptedData = Decryption(data);
@@ -1348,11 +1352,19 @@ public class ReceiveMessages:MonoBehaviour
 			}
 			WWW bundle = new WWW (path);
 			yield return bundle;
+			// A part that fails to download leaves bodyList, so Update builds the body from the
+			// others.
+			if(bundle.error != null){
+				bundle.Dispose();
+				bodyList.Remove(bodyList.Find(s => s.Split(';')[0] == path));
+				yield break;
+			}
 			
 			string[] str = Path.GetFileName(path).Split('.');
 			string filename = str[0].ToString();
 			TextAsset txt = bundle.assetBundle.Load(filename, typeof(TextAsset)) as TextAsset;
 			bundle.assetBundle.Unload (false);
+			bundle.Dispose();
 			
 			byte[] data = txt.bytes;
 			byte[] decryptedData = Decryption(data);
@@ -1514,8 +1526,9 @@ public class ReceiveMessages:MonoBehaviour
 		q.x = 0;
 		q.y = 0;
 		q.z = 0;
-		// This is the quaternion's y component, not an angle; any non-zero value resets the body
-		// to a zero quaternion.
+		q.w = 1;
+		// This is the quaternion's y component, not an angle; any non-zero value turns the body
+		// back to face front.
 		float Rotation_Y = obj.transform.rotation.y;
 		if (Rotation_Y != 0) {
 			obj.transform.rotation = q;
@@ -1565,11 +1578,12 @@ public class ReceiveMessages:MonoBehaviour
 	/// <param name="featureName">加载文件名称</param>
 	public void LoadVertexPositions(string filePath,Mesh workingMesh,string featureName)
 	{
-		// A missing file is only printed; the FileStream below then throws.
+		// A missing file is only printed, and the mesh is left as it is.
 		FileInfo fi = new FileInfo(filePath);
 		if(!fi.Exists)
 		{  
 			print("Error");
+			return;
 		}
 		FileStream fs=new FileStream(filePath,FileMode.Open,FileAccess.Read);
 		BinaryReader br=new BinaryReader(fs);
@@ -1818,6 +1832,7 @@ public class ReceiveMessages:MonoBehaviour
 			// Plays the lowering animation and starts the camera move to the close point.
 			playanimationdown();
 			bolMoveMiddle = true;
+			bolMoveSide = false;
 	}
 
 	/// <summary>
