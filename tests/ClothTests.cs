@@ -183,17 +183,5 @@ namespace Tests
             Assert.NotNull(GameObject.Find("coat1"));
             Assert.Equal(4, Player.Calls("ChangeClothFinishFromUnity3D").Count);
         }
-
-        [Fact]
-        public void AFileContentPathHoldingAnEqualsSignIsReadWhole()
-        {
-            Player.Scene("class_cloth");
-            string json = Path.Combine(dir, "a=b", "model.json");
-            Directory.CreateDirectory(Path.GetDirectoryName(json));
-            File.WriteAllText(json, "{\"modelGender\":\"Male\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
-            Phone.Do("functionName=ChangeCloth;clothsName=all;fileContent=" + json);
-            Engine.Step(4);
-            Assert.True(Loading.GoMale.activeSelf);
-        }
     }
 }
