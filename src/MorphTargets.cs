@@ -681,6 +681,7 @@ public class MorphTargets : MonoBehaviour {
 		FileInfo file = new FileInfo(filePath);
 		if (!file.Exists) {
 			print ("Error");
+			return;
 		}
 		var fileStream = new FileStream(filePath,
 		                                FileMode.Open, FileAccess.Read);
@@ -859,6 +860,7 @@ public class MorphTargets : MonoBehaviour {
 		FileInfo file = new FileInfo(path + "//" + fileName);
 		if (!file.Exists) {
 			print ("Error");
+			return;
 		}
 		var fileStream = new FileStream(path + "//" + fileName,
 		                                FileMode.Open, FileAccess.Read);

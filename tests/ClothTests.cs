@@ -137,6 +137,11 @@ namespace Tests
             // The other sex with the same head folder gets the head too.
             Dress("Male", "all", head);
             Assert.Equal(new Vector3(1, 0.5f, 10), MeshOf("skin").vertices[0]);
+            // A head folder that lacks one part's file leaves that part out, and the change still finishes.
+            File.Delete(head + "BintongueObj2U3dOrder.txt");
+            int finished = Player.Calls("ChangeClothFinishFromUnity3D").Count;
+            Dress("Female", "all", head);
+            Assert.Equal(finished + 1, Player.Calls("ChangeClothFinishFromUnity3D").Count);
         }
 
 

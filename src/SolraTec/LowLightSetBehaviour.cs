@@ -34,8 +34,9 @@ namespace SolraTec
             // Only switching on is handled here; false leaves whatever light is present.
             if ( bol )
             {
-                // The scene's "Light" object is replaced by the low-light prefab.
+                // The scene's "Light" object (or an earlier low light) is replaced by the low-light prefab.
                 Destroy( GameObject.Find( "Light" ) );
+                Destroy( GameObject.Find( "Light_Low" ) );
                 CreatePrefabModel( "Light_Low", "Light" );
             }
         }

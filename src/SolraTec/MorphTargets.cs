@@ -956,6 +956,7 @@ namespace SolraTec
 		FileInfo info = new FileInfo(filePath);
 		if( !info.Exists ){
 			print( "log.LoadVertexPositions Error =" + featureName);
+			return;
 		}
 		FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
 		
