@@ -70,6 +70,8 @@ namespace Tests
             Assert.True(voice.isPlaying);
             Assert.Matches("^Female_[1-8]$", voice.clip.name);
             Assert.Single(Player.Calls("ChangeClothFinishFromUnity3D"));
+            // The model JSON is read and let go, so the activity can write it again.
+            foreach (string json in Directory.GetFiles(dir, "*.json")) using (File.Open(json, FileMode.Open, FileAccess.Write, FileShare.None)) { }
         }
 
         [Fact]
@@ -187,16 +189,6 @@ namespace Tests
             Dress("Female", "all", "", "coat1");
             Assert.NotNull(GameObject.Find("coat1"));
             Assert.Equal(4, Player.Calls("ChangeClothFinishFromUnity3D").Count);
-        }
-
-        [Fact]
-        public void ChangeClothLetsGoOfTheModelJsonSoTheActivityCanWriteItAgain()
-        {
-            string json = Path.Combine(dir, "model.json");
-            File.WriteAllText(json, "{\"modelGender\":\"Female\",\"modelHeadPath\":\"null\",\"modelClothesDetail\":[],\"modelAttachmentDetail\":[]}");
-            Phone.Do("functionName=ChangeCloth;clothsName=all;fileContent=" + json);
-            Engine.Step(4);
-            using (File.Open(json, FileMode.Open, FileAccess.Write, FileShare.None)) { }
         }
     }
 }
