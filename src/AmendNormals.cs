@@ -66,8 +66,7 @@ public class AmendNormals : MonoBehaviour
             return;
         }
         
-        StreamReader sr = null;                                                                //创建读取器
-        sr = File.OpenText(filepath + "//GirlAllVertexesAndNormals.txt");               //创建文件指针
+        StreamReader sr = File.OpenText(filepath + "//GirlAllVertexesAndNormals.txt");    //创建读取器
 
         string line = sr.ReadLine();
         int count = System.Int32.Parse(line);
@@ -221,7 +220,7 @@ public class AmendNormals : MonoBehaviour
             sw.WriteLine(bs.vertices.Length);
             for(ushort j = 0; j < bs.vertices.Length; ++j)
             {
-                sw.WriteLine((int)bs.vertices[j].originalIndex);
+                sw.WriteLine(bs.vertices[j].originalIndex);
                 sw.WriteLine(bs.vertices[j].position.x);
                 sw.WriteLine(bs.vertices[j].position.y);
                 sw.WriteLine(bs.vertices[j].position.z);

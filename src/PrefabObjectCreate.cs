@@ -39,9 +39,8 @@ public class PrefabObjectCreate : MonoBehaviour {
 
     public static void AnimatorForModel(AnimationClip newClip, string animatorName, string wrapTypr)
     {
-        GameObject[] respawns = null;
         // Every object tagged "Finish" gets the clip; the array is also stored on CreateCloth.
-        respawns = GameObject.FindGameObjectsWithTag("Finish");
+        GameObject[] respawns = GameObject.FindGameObjectsWithTag("Finish");
         CreateCloth.respawns = respawns;
 
         //查找场景中的模型

@@ -92,9 +92,7 @@ public class SceneSwitchingS : MonoBehaviour
                     SS.transform.localScale = new Vector3( 5.613757f, 4.672263f, 14.10971f );
                     if ( SS != null )
                     {
-                        Texture2D texture = new Texture2D( 1, 1 );
-                        // The new 1x1 texture is replaced by the loaded resource.
-                        texture = (Texture2D)Resources.Load( "texture/bg_cloth_1" );
+                        Texture2D texture = (Texture2D)Resources.Load( "texture/bg_cloth_1" );
                         SS.renderer.material.mainTexture = texture;
                     }
                     // The host is told only after the scene setup above has run.
@@ -109,8 +107,7 @@ public class SceneSwitchingS : MonoBehaviour
                     SS.transform.localScale = new Vector3( 8.622502f, 7.176402f, 21.67193f );
                     if ( SS != null )
                     {
-                        Texture2D texture = new Texture2D( 1, 1 );
-                        texture = (Texture2D)Resources.Load( "texture/bg_face_1" );
+                        Texture2D texture = (Texture2D)Resources.Load( "texture/bg_face_1" );
                         SS.renderer.material.mainTexture = texture;
                     }
                     sendToPlatform.ChangeSceneFinish( "class_face" );

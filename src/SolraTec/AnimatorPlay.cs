@@ -173,8 +173,7 @@ namespace SolraTec
 			animationCount = 0;
 			GetMessages.isHaveModelAnniamtion = true;
 			bool bolPath = false;
-			string path = string.Empty;
-			path = ReceiveMessages.standbyPath + anim_Name + ".unity3d";
+			string path = ReceiveMessages.standbyPath + anim_Name + ".unity3d";
 			if (anim_Name != string.Empty) {
 				wrapTypr = "Once";
 				switch (SceneSwitchingS.changeSceneName) {
@@ -464,8 +463,7 @@ namespace SolraTec
 		public bool AnimFornormalizedTimeEvent (Animation animationObj, string animNames, string fint)
 		{
 			bool bolAnnim = false;
-			float fTime = 0.0f;
-			fTime = animationObj [animNames].normalizedTime;
+			float fTime = animationObj [animNames].normalizedTime;
 			if (fTime.ToString ("0.0", System.Globalization.CultureInfo.InvariantCulture) == fint) {
 				bolAnnim = true;
 			}

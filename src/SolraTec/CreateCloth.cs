@@ -193,11 +193,8 @@ namespace SolraTec
         /// </summary>
         private void AttachmentEvent(string configattachment, Dictionary<string, string> attachmentlist)
         {
-            string[] oldconfigArr = null;
-            string[] configArr = null;
-
-            oldconfigArr = oldconfigattachment.Split(',');
-            configArr = configattachment.Split(',');
+            string[] oldconfigArr = oldconfigattachment.Split(',');
+            string[] configArr = configattachment.Split(',');
 
             // "null" is the sentinel for no previous outfit. Names dropped from the list are
             // queued for destruction if an object with that name exists in the scene.
@@ -206,10 +203,7 @@ namespace SolraTec
                 for (int o = 0; o < oldconfigArr.Length; o++)
                 {
                     string oldcloths = oldconfigArr[o].ToString();
-                    bool flag = false;
-                    flag = configArr.Contains(oldcloths);
-
-                    if (!flag)
+                    if (!configArr.Contains(oldcloths))
                     {
                         GameObject deleteobj = GameObject.Find(oldcloths);
                         if (deleteobj != null)
@@ -227,12 +221,9 @@ namespace SolraTec
                 for (int c = 0; c < configArr.Length; c++)
                 {
                     string newcloths = configArr[c].ToString();
-                    bool flag = false;
                     // Only names that are new since the last call are queued to load. Items kept
                     // across calls stay in the scene untouched.
-                    flag = oldconfigArr.Contains(newcloths);
-
-                    if (!flag && attachmentlist.ContainsKey(newcloths))
+                    if (!oldconfigArr.Contains(newcloths) && attachmentlist.ContainsKey(newcloths))
                     {
                         string compent = attachmentlist[newcloths].ToString();
                         clothObjectList.Add(compent);
@@ -266,10 +257,7 @@ namespace SolraTec
                 for (int o = 0; o < oldconfigArr.Length; o++)
                 {
                     assetName = oldconfigArr[o].ToString();
-                    bool flag = false;
-                    flag = configArr.Contains(assetName);
-
-                    if (!flag)
+                    if (!configArr.Contains(assetName))
                     {
                         GameObject deleteobj = GameObject.Find(assetName);
                         if (deleteobj != null)
@@ -297,10 +285,7 @@ namespace SolraTec
                 for (int c = 0; c < configArr.Length; c++)
                 {
                     assetName = configArr[c].ToString();
-                    bool flag = false;
-                    flag = oldconfigArr.Contains(assetName);
-
-                    if (!flag && clothlist.ContainsKey(assetName))
+                    if (!oldconfigArr.Contains(assetName) && clothlist.ContainsKey(assetName))
                     {
                         assetPath = clothlist[assetName].ToString();
                         clothObjectList.Add(assetName + ";" + assetPath);
@@ -335,14 +320,9 @@ namespace SolraTec
 
         private void UnderwearCloth(GameObject obj, string str)
         {
-            Texture2D colorMap = null;
-            if (colorMap == null)
-            {
-                // The texture name is model name, "_", then the underwear code, loaded from
-                // Resources. If it is missing, the material is left as it is.
-                colorMap = (Texture2D)Resources.Load("texture/" + currentModle.name + "_" + str);
-
-            }
+            // The texture name is model name, "_", then the underwear code, loaded from
+            // Resources. If it is missing, the material is left as it is.
+            Texture2D colorMap = (Texture2D)Resources.Load("texture/" + currentModle.name + "_" + str);
 
             if (colorMap != null)
             {
@@ -367,8 +347,7 @@ namespace SolraTec
                 if (num != ",")
                 {                    
                     int num1 = int.Parse(num);
-                    string num2Str ="0";
-                    num2Str = compentArray[i].ToString();
+                    string num2Str = compentArray[i].ToString();
                     
                     int num2 = int.Parse(num2Str);
                     int num3 = num1 & num2;

@@ -47,26 +47,22 @@ namespace SolraTec
 				if (GUI.RepeatButton(new Rect(902f * scaleW, 236f * scaleH, 110f * scaleW, 110f * scaleW), " ", "Custom0"))
 				{
 					
-							string dataSend = "functionName=ClothsMove;MoveType=1";
-						re.getmessages(dataSend);
+					re.getmessages("functionName=ClothsMove;MoveType=1");
 				}
 				
 				if (GUI.RepeatButton(new Rect(902f * scaleW, 298f * scaleH, 110f * scaleW, 110f * scaleW), " ", "Custom1"))
 				{
-					string dataSend = "functionName=ClothsMove;MoveType=2";
-					re.getmessages(dataSend);
+					re.getmessages("functionName=ClothsMove;MoveType=2");
 				}
 
 				if (GUI.RepeatButton(new Rect(20f * scaleW, 160f * scaleH, 110f * scaleW, 110f * scaleW), " ", "Custom2"))
 				{
-					string dataSend = "functionName=RoationMove;RoationType=1";
-					re.getmessages(dataSend);
+					re.getmessages("functionName=RoationMove;RoationType=1");
 					
 				}
 				if (GUI.RepeatButton(new Rect(898f * scaleW, 160f * scaleH, 110f * scaleW, 110f * scaleW), " ", "Custom3"))
 				{
-					string dataSend = "functionName=RoationMove;RoationType=2";
-					re.getmessages(dataSend);
+					re.getmessages("functionName=RoationMove;RoationType=2");
 					
 				}
 				

@@ -316,7 +316,7 @@ namespace SolraTec
         /// <param name="paraDic">1低光照，其他标准光</param>
         public void ChangeLight( Dictionary<string, string> paraDic )
         {
-            string boonValue = (paraDic["Value"]);
+            string boonValue = paraDic["Value"];
             // Only "1" selects low light. The flag is kept so that ChangeSceneSet applies it on
             // the next scene load.
             if ( boonValue == "1" )
@@ -339,7 +339,7 @@ namespace SolraTec
         {
             string poseMessage = paraDic["Path"];
             // "Postion" is a comma-separated list that is passed through as is.
-            string[] keyValue = (paraDic["Postion"]).Split( ',' );
+            string[] keyValue = paraDic["Postion"].Split( ',' );
             AP.AnimationPoseActivePlay( poseMessage, keyValue );
         }
     }

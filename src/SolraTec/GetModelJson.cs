@@ -39,8 +39,7 @@ namespace SolraTec
                     else
                     {
                         print("log.GetJsonInfo_Path=" + filepath);
-                        StreamReader sr = null;
-                        sr = File.OpenText(filepath);
+                        StreamReader sr = File.OpenText(filepath);
 
                         string jsonbody = sr.ReadToEnd();
                         sr.Close();
@@ -144,8 +143,7 @@ namespace SolraTec
                 else
                 {
                     print("log.FaceJson_Path=" + filepath);
-                    StreamReader sr = null;
-                    sr = File.OpenText(filepath);
+                    StreamReader sr = File.OpenText(filepath);
 
                     jsonbody = sr.ReadToEnd();
                     sr.Close();

@@ -14,15 +14,14 @@ namespace SolraTec
         /// <param name="path">预设路径</param>
         public void CreatePrefabModel( string prefab, string path )
         {
-            GameObject objS = null;
             // Loads from Resources as "path/prefab", e.g. "Light/Light_Low". A missing prefab is
             // skipped without error.
             GameObject prefabObj = (GameObject)Resources.Load( path + "/" + prefab, typeof( GameObject ) );
             if ( prefabObj != null )
             {
-                objS = Instantiate( prefabObj ) as GameObject;
+                GameObject clone = Instantiate( prefabObj ) as GameObject;
                 // Named after the prefab, so the "(Clone)" suffix is dropped.
-                objS.name = prefab;
+                clone.name = prefab;
             }
         }
         /// <summary>

@@ -83,9 +83,8 @@ namespace SolraTec
 
 				Debug.Log("log.filecontent=" + filecontent.ToString() );
 				JsonData jsonCMDData = JsonMapper.ToObject( filecontent );
-				int UseFaceDicCount = 0;
+				int UseFaceDicCount = jsonCMDData.Count;
 				int p = 0;
-				UseFaceDicCount = jsonCMDData.Count;
 				if( UseFaceDicCount > 0 ){
 					
 					Debug.Log("log.ReSetMorph");
@@ -224,8 +223,7 @@ namespace SolraTec
 		}
 		private string jsDateInfo( JsonData jsconfig  ){
 			string str = string.Empty;
-			int jsonDateCount = 0;
-			jsonDateCount = jsconfig.Count;
+			int jsonDateCount = jsconfig.Count;
 			if( jsonDateCount > 0 ){
 				for( int i = 0; i < jsonDateCount;i++ ){
 					string faceName = jsconfig[i]["faceName"].ToString();
@@ -422,8 +420,6 @@ namespace SolraTec
 					continue ;
 				}
 				
-				
-				vertices = null;
 				
 				vertices = sourceMeshDic[ strr ].vertices;
 				if( items[0] == "Eyel" && items[1] == "X" ){
@@ -789,7 +785,7 @@ namespace SolraTec
 				// example, 1400 remaining bytes allow at most 100 records, so a large or negative
 				// count cannot reserve a huge list. The read loop still trusts count and throws at
 				// end of stream.
-				int capacity = (int)Math.Min( (long)Math.Max( num , 0 ) , ( fs.Length - fs.Position ) / 14 );
+				int capacity = (int)Math.Min( Math.Max( num , 0 ) , ( fs.Length - fs.Position ) / 14 );
 				List<BlendShapeVertex> bsl = new List<BlendShapeVertex>( capacity );
 				for ( int i = 0; i < num; i++ ){
 					BlendShapeVertex bsv = new BlendShapeVertex();
@@ -826,8 +822,7 @@ namespace SolraTec
 					return ;
 				}
 
-				StreamReader str = null;
-				str = File.OpenText(path);
+				StreamReader str = File.OpenText(path);
 				string content = str.ReadLine();
 				// Text variant of the same format, one value per line: a count, then index, x, y
 				// and z per vertex.
@@ -868,9 +863,7 @@ namespace SolraTec
 			}
 
 			
-			StreamReader str = null;
-			
-			str = File.OpenText(path);
+			StreamReader str = File.OpenText(path);
 			string content = str.ReadLine();
 			
 			// Text format: an animation count, then for each animation a name, a frame count, an

@@ -46,17 +46,11 @@ namespace SolraTec
         /// </summary>
         public void Rotation(GameObject obj)
         {
-            Quaternion isNull;
-            isNull = Quaternion.identity;
-            isNull.x = 0f;
-            isNull.y = 0f;
-            isNull.z = 0f;
             if (obj != null)
             {
-                float y_Axis = obj.transform.rotation.y;
-                if (y_Axis != 0)
+                if (obj.transform.rotation.y != 0)
                 {
-                    obj.transform.rotation = isNull;
+                    obj.transform.rotation = Quaternion.identity;
                 }
             }
         }

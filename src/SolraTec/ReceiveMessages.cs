@@ -170,7 +170,7 @@ namespace SolraTec
         public void CaputerScreenEvent( Dictionary<string, string> paraDic )
         {
             string fileName = paraDic["fileName"];
-            string[] rectValue = (paraDic["rectValue"]).Split( ',' );
+            string[] rectValue = paraDic["rectValue"].Split( ',' );
             // Runs as a coroutine because the capture waits for the end of the frame.
             StartCoroutine( ssBll.CaputerScreen( fileName, rectValue ) );
         }
