@@ -118,8 +118,8 @@ public class Move : MonoBehaviour
                     twoPos = Input.GetTouch(0).position;
                     //射线判断是否触发人体节点
                     RaycastHit hit;
-                    GameObject bottomMiddle = GameObject.Find("Main Camera");
-                    Ray ray = bottomMiddle.camera.ScreenPointToRay(fristPos);
+                    GameObject mainCamera = GameObject.Find("Main Camera");
+                    Ray ray = mainCamera.camera.ScreenPointToRay(fristPos);
                     // The ray starts from the touch-down point, so the swipe only counts if it
                     // began on an object named "touchCollider".
                     if (Physics.Raycast(ray, out hit, float.PositiveInfinity) && hit.transform.name == "touchCollider")

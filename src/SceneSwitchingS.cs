@@ -8,7 +8,7 @@ public class SceneSwitchingS : MonoBehaviour
 {
     private LowLightSetBehaviour llBll = new LowLightSetBehaviour();/// <summary>灯光(SolraTec)</summary>
     public static GameObject gocamera;/// <summary>相机</summary>
-    public static GameObject SS; /// <summary>设置背景图片载体</summary>
+    public static GameObject backgroundPlane; /// <summary>设置背景图片载体</summary>
     public static string changeSceneName = string.Empty;/// <summary>设置场景切换场景名称</summary>
     /// <summary>
     /// Set by ChangeScene for a known scene name. ChangeSceneSet does nothing unless it is set and
@@ -67,7 +67,7 @@ public class SceneSwitchingS : MonoBehaviour
 			{
 				prefabObj.transform.DetachChildren();
 			}
-			Destroy( AnimatorPlay.currentToolModelName );
+			Destroy( AnimatorPlay.currentToolModel );
 		}
 		// Cleared on every switch, not only when leaving AR.
 		Vuforia.DefaultTrackableEventHandler.objName = string.Empty;
@@ -88,12 +88,12 @@ public class SceneSwitchingS : MonoBehaviour
                     GUISkinStyle.display = false;
                     gocamera = GameObject.Find( "Main Camera" );
                     llBll.LowLightSet( GetMessages.bolLightType );
-                    SS = GameObject.Find( "Plane" );
-                    SS.transform.localScale = new Vector3( 5.613757f, 4.672263f, 14.10971f );
-                    if ( SS != null )
+                    backgroundPlane = GameObject.Find( "Plane" );
+                    backgroundPlane.transform.localScale = new Vector3( 5.613757f, 4.672263f, 14.10971f );
+                    if ( backgroundPlane != null )
                     {
                         Texture2D texture = (Texture2D)Resources.Load( "texture/bg_cloth_1" );
-                        SS.renderer.material.mainTexture = texture;
+                        backgroundPlane.renderer.material.mainTexture = texture;
                     }
                     // The host is told only after the scene setup above has run.
                     sendToPlatform.ChangeSceneFinish( "class_cloth" );
@@ -103,12 +103,12 @@ public class SceneSwitchingS : MonoBehaviour
                     GUISkinStyle.display = true;
                     gocamera = GameObject.Find( "Main Camera" );
                     llBll.LowLightSet( GetMessages.bolLightType );
-                    SS = GameObject.Find( "Plane" );
-                    SS.transform.localScale = new Vector3( 8.622502f, 7.176402f, 21.67193f );
-                    if ( SS != null )
+                    backgroundPlane = GameObject.Find( "Plane" );
+                    backgroundPlane.transform.localScale = new Vector3( 8.622502f, 7.176402f, 21.67193f );
+                    if ( backgroundPlane != null )
                     {
                         Texture2D texture = (Texture2D)Resources.Load( "texture/bg_face_1" );
-                        SS.renderer.material.mainTexture = texture;
+                        backgroundPlane.renderer.material.mainTexture = texture;
                     }
                     sendToPlatform.ChangeSceneFinish( "class_face" );
                     changebol = false;

@@ -6,8 +6,6 @@ namespace SolraTec
 {
     public abstract class AnimatorAbstractBehaviour : MonoBehaviour ,IAnimatorBehaviour
     {
-        private static Dictionary<string, int> m;
-
         /// <summary>
         /// Makes newClip the default clip of modelObj, adding an Animation component if needed. It
         /// plays only for "Loop" or "Once"; any other wrapTypr leaves the clip added but not

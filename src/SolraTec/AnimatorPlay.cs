@@ -25,7 +25,7 @@ namespace SolraTec
 		public static float annimaitonTime = 0;
 		public static string layeNameanitmort = string.Empty;
 		public static bool BolDelectCurrentToolModel = false;
-		public static GameObject currentToolModelName = null;
+		public static GameObject currentToolModel = null;
 		public static Dictionary<string, AnimationClip> clipName = new Dictionary<string, AnimationClip> ();
 
 		/// <summary>
@@ -270,25 +270,25 @@ namespace SolraTec
 			if (!string.IsNullOrEmpty (strtoolName) && strtoolName != "null" && CreateCloth.currentModle != null) {
 				AnimatorTposeEvent ();
 				//删除上个工具
-				if (currentToolModelName != null) {
-					Destroy (currentToolModelName);
+				if (currentToolModel != null) {
+					Destroy (currentToolModel);
 				}
-				string animNam = string.Empty;
+				string toolPrefabName = string.Empty;
 				switch (strtoolName) {
 				case "xiangjiaopi":
-					animNam = "Tool_" + strtoolName;
+					toolPrefabName = "Tool_" + strtoolName;
 					break;
 				case "jingling":
-					animNam = "Tool_" + strtoolName;
+					toolPrefabName = "Tool_" + strtoolName;
 					break;
 				case "jindouyun":
-					animNam = "Tool_" + strtoolName;
+					toolPrefabName = "Tool_" + strtoolName;
 					break;
 				case "wicthsaoba":
-					animNam = "Tool_" + strtoolName;
+					toolPrefabName = "Tool_" + strtoolName;
 					break;
 				case "shoulijian":
-					animNam = "Tool_" + strtoolName;
+					toolPrefabName = "Tool_" + strtoolName;
 					break;
 				default:
 					break;
@@ -299,13 +299,13 @@ namespace SolraTec
 				string animatorName = string.Empty;
 				// Cleared before spawning, so a prefab that fails to load leaves no stale
 				// reference for DelectCurrentToolModelEvent.
-				currentToolModelName = null;
-				if (animNam != string.Empty) {
-					llBll.CreatePrefabModel (animNam, "Prefab");
-					currentToolModelName = GameObject.Find (animNam);
+				currentToolModel = null;
+				if (toolPrefabName != string.Empty) {
+					llBll.CreatePrefabModel (toolPrefabName, "Prefab");
+					currentToolModel = GameObject.Find (toolPrefabName);
 					//设置特效层为Toll
-					if (currentToolModelName != null) {
-						Transform[] toolWeapon = currentToolModelName.GetComponentsInChildren <Transform> ();
+					if (currentToolModel != null) {
+						Transform[] toolWeapon = currentToolModel.GetComponentsInChildren <Transform> ();
 						foreach (Transform childT in toolWeapon) {
 							// The prop stays on layer 9 only while its animation is being started,
 							// and goes back to layer 0 afterwards.
@@ -315,8 +315,8 @@ namespace SolraTec
 					animatorName = "Tool_Anim_" + strtoolName;
 					//播放1D模型工具动作
 					StandbyAnimatorFilePlay (bolPath, animatorName, "Tool", wrapTypr, ReceiveMessages.standbyPath);
-					if (currentToolModelName != null) {
-						Transform[] toolWeapon = currentToolModelName.GetComponentsInChildren <Transform> ();
+					if (currentToolModel != null) {
+						Transform[] toolWeapon = currentToolModel.GetComponentsInChildren <Transform> ();
 						foreach (Transform childT in toolWeapon) {
 							childT.gameObject.layer = 0;
 						}
@@ -475,10 +475,10 @@ namespace SolraTec
 		/// </summary>
 		public void DelectCurrentToolModelEvent ()
 		{
-			if (BolDelectCurrentToolModel && currentToolModelName != null) {
-				Animation toolAnim = currentToolModelName.GetComponent<Animation> ();
+			if (BolDelectCurrentToolModel && currentToolModel != null) {
+				Animation toolAnim = currentToolModel.GetComponent<Animation> ();
 				if (toolAnim != null && !toolAnim.isPlaying) {
-					Destroy (currentToolModelName);
+					Destroy (currentToolModel);
 					BolDelectCurrentToolModel = false;
 				}
 			}

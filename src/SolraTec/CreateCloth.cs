@@ -69,7 +69,7 @@ namespace SolraTec
 
         public void GenerateBones(GetModelJson.Modelinfo modelinfo, Dictionary<string, string> clothlist, Dictionary<string, string> configlist, Dictionary<string, string> attachmentlist)
         {
-            string m_gender = "Female";//nan nv
+            string modelSex = "Female";//nan nv
             string wGBName = string.Empty;
             string wGBPath = string.Empty;
             string wModelClothesName = modelinfo.modelClothesName.ToString();
@@ -82,15 +82,15 @@ namespace SolraTec
             allClothslist = new List<GameObject>();
             if (modelinfo.modelGender != null)
             {
-                m_gender = modelinfo.modelGender.ToString();
+                modelSex = modelinfo.modelGender.ToString();
             }
 
             // A gender change rebuilds the whole container and forgets the old config strings.
             // Everything is then loaded again as new, since oldconfig goes back to "null".
-            if (objSex != m_gender)
+            if (objSex != modelSex)
             {
                 DeleteOldCloths();
-                if (m_gender == "Female")
+                if (modelSex == "Female")
                 {
                     currentModle = Loading.GoFemale;
                     Loading.GoMale.SetActive(false);
@@ -100,7 +100,7 @@ namespace SolraTec
                     currentModle = Loading.GoMale;
                     Loading.GoFemale.SetActive(false);
                 }
-                objSex = m_gender;
+                objSex = modelSex;
             }
 
             AP.ClothsAnimForName(objSex);
@@ -108,18 +108,18 @@ namespace SolraTec
             AttachmentEvent(wModelAttachmentName, attachmentlist);
             string allcompstr = ClothsEvent(wModelClothesName, clothlist, configlist);
             
-            // ClothsEvent returns "all;underwear". Each half has the form
+            // ClothsEvent returns "all;new". Each half has the form
             // "mask,underwearCode,shoeCode", so copstr always has two elements.
             string[] copstr = allcompstr.Split(';');
-            string components = copstr[0].ToString();
-            string compentarray = copstr[1].ToString();
+            string allcompent = copstr[0].ToString();
+            string newcompent = copstr[1].ToString();
 
             // Old masks are shown only when something was removed. SplitString here loads the AND
             // of the outfits that stay, and DisplayComponentEvent then applies it before the new
             // bundles load.
             if (deleteObjectList.Count > 0)
             {
-                SplitString(components);
+                SplitString(allcompent);
                 for (int i = 0; i < deleteObjectList.Count; i++)
                 {
                     Destroy(deleteObjectList[i].gameObject);
@@ -130,7 +130,7 @@ namespace SolraTec
 
             // This leaves strCompent and the other fields holding the new outfit's mask.
             // ComponentEvent reads them once all bundles have loaded.
-            SplitString(compentarray);
+            SplitString(newcompent);
             if (clothObjectList.Count > 0)
             {
                 for (int i = 0; i < clothObjectList.Count; i++)
@@ -239,7 +239,7 @@ namespace SolraTec
         {
             string assetName = string.Empty;
             string assetPath = string.Empty;
-            string strArray = string.Empty;
+            string configvalue = string.Empty;
 
             string[] oldconfigArr = null;
             string[] configArr = null;
@@ -248,7 +248,7 @@ namespace SolraTec
             // shoe flag. Outfits AND into it, so any outfit that hides a part keeps it hidden.
             string compent = "1111111111111111111111,11,1";
             string allcompent = compent;
-            string underwear = compent;
+            string newcompent = compent;
 
             oldconfigArr = oldconfigcloths.Split(',');
             configArr = configcloths.Split(',');
@@ -271,8 +271,8 @@ namespace SolraTec
                     // above for removed ones, so their hiding no longer applies.
                     if (configComponent.ContainsKey(assetName))
                     {
-                        strArray = configComponent[assetName].ToString();
-                        allcompent = NumberComponent(strArray, allcompent);
+                        configvalue = configComponent[assetName].ToString();
+                        allcompent = NumberComponent(configvalue, allcompent);
                     }
 
                 }
@@ -293,18 +293,18 @@ namespace SolraTec
 
                     if (configlist.ContainsKey(assetName))
                     {
-                        strArray = configlist[assetName].ToString();
+                        configvalue = configlist[assetName].ToString();
 
                         // This replaces the stored mask so a changed displayConfig for the same
                         // name overwrites the old one.
                         configComponent.Remove(assetName);
-                        configComponent.Add(assetName, strArray);                        
-                        underwear = NumberComponent(strArray, underwear);
+                        configComponent.Add(assetName, configvalue);                        
+                        newcompent = NumberComponent(configvalue, newcompent);
                     }
                 }
             }
 
-            return allcompent + ";" + underwear;
+            return allcompent + ";" + newcompent;
         }
 
 
@@ -343,15 +343,15 @@ namespace SolraTec
             // with "110,1" gives "100,1".
             for (int i = 0; i < oldStartNumber.Length; i++)
             {
-                string num = oldStartNumber[i].ToString();
-                if (num != ",")
+                string oldstr = oldStartNumber[i].ToString();
+                if (oldstr != ",")
                 {                    
-                    int num1 = int.Parse(num);
-                    string num2Str = compentArray[i].ToString();
+                    int oldnumber = int.Parse(oldstr);
+                    string newstr = compentArray[i].ToString();
                     
-                    int num2 = int.Parse(num2Str);
-                    int num3 = num1 & num2;
-                    strComponent = strComponent + Convert.ToString(num3);
+                    int newnumber = int.Parse(newstr);
+                    int andnumber = oldnumber & newnumber;
+                    strComponent = strComponent + Convert.ToString(andnumber);
                 }
                 else
                 {
@@ -370,39 +370,39 @@ namespace SolraTec
             {
                 // Part i uses mask digit i, so part ids are 1-based. The shoe code picks which
                 // object the id maps to.
-                bool bl = strCompent[i].ToString() == "0" ? false : true;
-                string name = ModelConfig.GetCompontDisplay(i + 1, strShoe, currentModle.name).ToString();
+                bool isShow = strCompent[i].ToString() != "0";
+                string nodename = ModelConfig.GetCompontDisplay(i + 1, strShoe, currentModle.name).ToString();
 
-                if (name != "null" && !string.IsNullOrEmpty(name))
+                if (nodename != "null" && !string.IsNullOrEmpty(nodename))
                 {
-                    if (displayComponent.ContainsKey(name))
+                    if (displayComponent.ContainsKey(nodename))
                     {
-                        UnderwearCloth(displayComponent[name], strUnderwear);
-                        AmendNormal(displayComponent[name], currentModle.name, wamendnormals);
+                        UnderwearCloth(displayComponent[nodename], strUnderwear);
+                        AmendNormal(displayComponent[nodename], currentModle.name, wamendnormals);
                         // On the last mask position the skin normals are also reloaded, once for
                         // each pass.
                         if (strCompent.Length == i + 1)
                         {
-                            GameObject Divided = GameObject.Find("skin");
-                            AmendNormal(Divided, currentModle.name, wamendnormals);
+                            GameObject skinObj = GameObject.Find("skin");
+                            AmendNormal(skinObj, currentModle.name, wamendnormals);
                         }
-                        displayComponent[name].SetActive(bl);
+                        displayComponent[nodename].SetActive(isShow);
                     }
                     else
                     {
-                        GameObject obj = GameObject.Find(name);
+                        GameObject obj = GameObject.Find(nodename);
                         if (obj != null)
                         {
                             UnderwearCloth(obj, strUnderwear);
                             AmendNormal(obj, currentModle.name, wamendnormals);
                             if (strCompent.Length == i + 1)
                             {
-                                GameObject Divided = GameObject.Find("skin");
-                                AmendNormal(Divided, currentModle.name, wamendnormals);
+                                GameObject skinObj = GameObject.Find("skin");
+                                AmendNormal(skinObj, currentModle.name, wamendnormals);
                             }
-                            obj.SetActive(bl);
-                            displayComponent.Remove(name);
-                            displayComponent.Add(name, obj);
+                            obj.SetActive(isShow);
+                            displayComponent.Remove(nodename);
+                            displayComponent.Add(nodename, obj);
                             allCompentlist.Remove(obj);
                             allCompentlist.Add(obj);
                         }
@@ -668,7 +668,7 @@ namespace SolraTec
         {
             if (bolBones)
             {
-                bool bl = true;
+                bool allLoaded = true;
                 for (int cc = 0; cc < clothObjectList.Count; cc++)
                 {
                     string[] cstr = clothObjectList[cc].ToString().Split(';');
@@ -676,7 +676,7 @@ namespace SolraTec
                     GameObject clotheObj = GameObject.Find(barray[0].ToString());
                     if (clotheObj == null)
                     {
-                        bl = false;
+                        allLoaded = false;
                         break;
                     }
                     // This removal never matches, because entries are "name;path" and the bare
@@ -684,7 +684,7 @@ namespace SolraTec
                     clothObjectList.Remove(barray[0].ToString());
                 }
 
-                if (bl)
+                if (allLoaded)
                 {
                     ComponentEvent();
                     bolBones = false;

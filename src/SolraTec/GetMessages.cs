@@ -156,7 +156,7 @@ namespace SolraTec
                 string pathObj = paraDic["path"];
                 // Off while face-capture morphs are applied; ResetCallFace turns it back on.
                 isHaveModelAnniamtion = false;
-                morphObj.FaceInfoChange( getModel.SetMorphValue( pathObj ) );
+                morphObj.FaceInfoChange( getModel.GetFaceJson( pathObj ) );
             }
             else
             {
@@ -185,7 +185,7 @@ namespace SolraTec
             if ( morphObj != null )
             {
                 string pathObj = paraDic["path"];
-                morphObj.FaceAnimInfo( getModel.SetMorphValue( pathObj ) );
+                morphObj.FaceAnimInfo( getModel.GetFaceJson( pathObj ) );
             }
         }
         #endregion 面捕动画

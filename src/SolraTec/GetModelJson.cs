@@ -31,8 +31,8 @@ namespace SolraTec
 
                 if (!string.IsNullOrEmpty(filepath) && filepath != "null")
                 {
-                    FileInfo myModel = new FileInfo(filepath);
-                    if (!myModel.Exists)
+                    FileInfo modelFile = new FileInfo(filepath);
+                    if (!modelFile.Exists)
                     {
                         print("log.GetJsonInfo_Error_Path=" + filepath);
                     }
@@ -43,13 +43,13 @@ namespace SolraTec
 
                         string jsonbody = sr.ReadToEnd();
                         sr.Close();
-                        JsonData jsontext = JsonMapper.ToObject(jsonbody);
+                        JsonData modeljson = JsonMapper.ToObject(jsonbody);
                         // Missing keys throw into the catch below. Any data parsed before that
                         // point is still passed on.
-                        myModelinfo.modelGender = jsontext["modelGender"].ToString();
-                        myModelinfo.modelHeadPath = jsontext["modelHeadPath"].ToString();
+                        myModelinfo.modelGender = modeljson["modelGender"].ToString();
+                        myModelinfo.modelHeadPath = modeljson["modelHeadPath"].ToString();
 
-                        JsonData clothdata = jsontext["modelClothesDetail"];
+                        JsonData clothdata = modeljson["modelClothesDetail"];
                         count = clothdata.Count;
 
                         string clothListstr = string.Empty;
@@ -77,7 +77,7 @@ namespace SolraTec
 
                         }
 
-                        JsonData attachmentdata = jsontext["modelAttachmentDetail"];
+                        JsonData attachmentdata = modeljson["modelAttachmentDetail"];
                         count = attachmentdata.Count;
                         string attachmentListstr = string.Empty;
                         if (count > 0)
@@ -130,13 +130,13 @@ namespace SolraTec
         /// <summary>
         /// Returns an empty string when the path is empty or the file does not exist.
         /// </summary>
-        public string SetMorphValue(string filepath)
+        public string GetFaceJson(string filepath)
         {
             string jsonbody = string.Empty;
             if (!string.IsNullOrEmpty(filepath))
             {
-                FileInfo myModel = new FileInfo(filepath);
-                if (!myModel.Exists)
+                FileInfo faceFile = new FileInfo(filepath);
+                if (!faceFile.Exists)
                 {
                     print("log.FaceJson_Error_Path=" + filepath);
                 }

@@ -18,6 +18,6 @@ namespace SolraTec
         IEnumerator GetAssetBundleLoadAnimatorObject(string anim_Standby_Name, string gbPath, string wrapTypr, GameObject[] respawns);
 
         void AddAnimatorObjectForGameModel(AnimationClip newClip, GameObject modelObj, string wrapTypr);
-        void AddAnimatorObjectForArrayGameModel(AnimationClip newClip, GameObject[] modelObj, string wrapTypr);
+        void AddAnimatorObjectForArrayGameModel(AnimationClip newClip, GameObject[] respawns, string wrapTypr);
     }
 }

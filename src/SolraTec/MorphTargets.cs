@@ -64,10 +64,10 @@ namespace SolraTec
         {
 					morphDict = new Dictionary<string , string>();
 					animDict = new Dictionary<string , string>();
-					MateriaNumber();
+					SetDefaultPivots();
         }
 
-		public void MateriaNumber(){
+		public void SetDefaultPivots(){
 			// Default pivots for the teeth and eye rotations, in scaled model space.
 			// LoadVertexPositions overwrites them when a feature file supplies its own.
 			teethUpperOri = new Vector3(-0.006797f, 0.14973357f, 9.68677f);
@@ -84,7 +84,7 @@ namespace SolraTec
 				Debug.Log("log.filecontent=" + filecontent.ToString() );
 				JsonData jsonCMDData = JsonMapper.ToObject( filecontent );
 				int UseFaceDicCount = jsonCMDData.Count;
-				int p = 0;
+				int nIdx = 0;
 				if( UseFaceDicCount > 0 ){
 					
 					Debug.Log("log.ReSetMorph");
@@ -97,18 +97,18 @@ namespace SolraTec
 				for( int i = 0; i < UseFaceDicCount;i++ ){
 
 					fEyer_x = float.Parse( jsonCMDData[i]["eyerRotate_x"].ToString().Trim() );
-					string str_fEyer_x = files("Eyer_X");
+					string str_fEyer_x = AttributeForModel("Eyer_X");
 					fEyer_y = float.Parse( jsonCMDData[i]["eyerRotate_y"].ToString().Trim() );
-					string str_fEyer_y = files("Eyer_Y");
+					string str_fEyer_y = AttributeForModel("Eyer_Y");
 					fEyel_x = float.Parse( jsonCMDData[i]["eyelRotate_x"].ToString().Trim() );
-					string str_fEyel_x = files("Eyel_X");
+					string str_fEyel_x = AttributeForModel("Eyel_X");
 					fEyel_y = float.Parse( jsonCMDData[i]["eyelRotate_y"].ToString().Trim() );
-					string str_fEyel_y = files("Eyel_Y");
+					string str_fEyel_y = AttributeForModel("Eyel_Y");
 					fTeethu_x = float.Parse( jsonCMDData[i]["teethuRotate_x"].ToString().Trim() );
-					string str_fTeethu_x = files("Teethu_X");
+					string str_fTeethu_x = AttributeForModel("Teethu_X");
 					fTeethd_x = float.Parse( jsonCMDData[i]["teethdRotate_x"].ToString().Trim() );
-					string str_fTeethd_x = files("Teethd_X");
-					string str_fTongue_x = files("Tongue_X");
+					string str_fTeethd_x = AttributeForModel("Teethd_X");
+					string str_fTongue_x = AttributeForModel("Tongue_X");
 				
 
 					string str_faceName = jsonCMDData[i]["faceName"].ToString();
@@ -119,22 +119,22 @@ namespace SolraTec
 					fskin = 1.0f;
 					// The face shape itself is applied at full strength. The eye and teeth values
 					// come straight from the JSON.
-					p = int.Parse( morphDict[str_faceName] );
-					attributeProgress[p] = fskin;
-					p = int.Parse( morphDict[str_fEyer_x] );
-					attributeProgress[p] = fEyer_x;
-					p = int.Parse( morphDict[str_fEyer_y] );
-					attributeProgress[p] = fEyer_y;
-					p = int.Parse( morphDict[str_fEyel_x] );
-					attributeProgress[p] = fEyel_x;
-					p = int.Parse( morphDict[str_fEyel_y] );
-					attributeProgress[p] = fEyel_y;
-					p = int.Parse( morphDict[str_fTeethu_x] );
-					attributeProgress[p] = fTeethu_x;
-					p = int.Parse( morphDict[str_fTeethd_x] );
-					attributeProgress[p] = fTeethd_x;
-					p = int.Parse( morphDict[str_fTongue_x] );
-					attributeProgress[p] = fTeethd_x;
+					nIdx = int.Parse( morphDict[str_faceName] );
+					attributeProgress[nIdx] = fskin;
+					nIdx = int.Parse( morphDict[str_fEyer_x] );
+					attributeProgress[nIdx] = fEyer_x;
+					nIdx = int.Parse( morphDict[str_fEyer_y] );
+					attributeProgress[nIdx] = fEyer_y;
+					nIdx = int.Parse( morphDict[str_fEyel_x] );
+					attributeProgress[nIdx] = fEyel_x;
+					nIdx = int.Parse( morphDict[str_fEyel_y] );
+					attributeProgress[nIdx] = fEyel_y;
+					nIdx = int.Parse( morphDict[str_fTeethu_x] );
+					attributeProgress[nIdx] = fTeethu_x;
+					nIdx = int.Parse( morphDict[str_fTeethd_x] );
+					attributeProgress[nIdx] = fTeethd_x;
+					nIdx = int.Parse( morphDict[str_fTongue_x] );
+					attributeProgress[nIdx] = fTeethd_x;
 
 					//数组的名字加在一起，重新赋值时可以直接清空
 					facenamearr = facenamearr
@@ -157,7 +157,7 @@ namespace SolraTec
 			}
 		}
 
-				private string files( string str){
+				private string AttributeForModel( string str){
 					string modelName = string.Empty;
 					if (CreateCloth.currentModle.name == "Female")
 					{
@@ -261,8 +261,8 @@ namespace SolraTec
 				
 				string str = strfacenamePoints[0].ToString();
 				string points = strfacenamePoints[1].ToString();
-				int g = int.Parse(morphDict[str]);
-				attributeProgress[g] = float.Parse( points );
+				int nIdx = int.Parse(morphDict[str]);
+				attributeProgress[nIdx] = float.Parse( points );
 			}
 			SetMorphs();
 			}
@@ -283,14 +283,14 @@ namespace SolraTec
                 for (int i = 0; i < _animations[id].nAttr; i++)
                 {
 
-									int rute = int.Parse(morphDict[_animations[id].attrVal[i].attrName]);
+									int nIdx = int.Parse(morphDict[_animations[id].attrVal[i].attrName]);
 									float[] frameValues = _animations[id].attrVal[i].values;
 									if( frameValues.Length > 0 ){
 										// Maps progress to a frame index clamped to the stored
 										// frames. With 30 frames, progress 0.5 gives frame 15, and
 										// progress 1.0 gives 30, which is clamped to 29.
 										int frame = Mathf.Clamp( (int)(_animations[id].frames * playProgress) , 0 , frameValues.Length - 1 );
-										attributeProgress[rute] = frameValues[frame];
+										attributeProgress[nIdx] = frameValues[frame];
 									}
 
                 }
@@ -377,10 +377,10 @@ namespace SolraTec
 			// the current model are applied.
 			for ( ushort i = 0; i < attributes.Count; i++ ){
 				string str = attributes[i].ToString();
-				int f = int.Parse(morphDict[str]);
+				int nIdx = int.Parse(morphDict[str]);
 				// A progress of zero leaves the mesh at its source shape, so it is skipped rather
 				// than rotated by a zero angle.
-				if ( Mathf.Approximately( attributeProgress[f] , 0.0f ) ){
+				if ( Mathf.Approximately( attributeProgress[nIdx] , 0.0f ) ){
 					continue ;
 				}
 
@@ -440,7 +440,7 @@ namespace SolraTec
 						// is 10 degrees. Downward turns reach pi/12, which is 15 degrees. For
 						// example, progress 0.75 gives s = 0.5 and an angle of pi/36, about 5
 						// degrees.
-						s = attributeProgress[f] * 2f - 1.0f;
+						s = attributeProgress[nIdx] * 2f - 1.0f;
 						float angle ;
 						if( s > 0 ){
 							angle = s * pi / 18;
@@ -469,7 +469,7 @@ namespace SolraTec
 						temp.y -= eyeLOri.y;
 						// Side-to-side turn in the X-Y plane, symmetric at up to pi/9 (20 degrees)
 						// either way. Progress 0.5 gives no turn.
-						t = (attributeProgress[f] * 2f - 1.0f) * pi/9;
+						t = (attributeProgress[nIdx] * 2f - 1.0f) * pi/9;
 						
 						float oldX = temp.x;
 						temp.x = (float)Math.Cos(t) * temp.x + (float)Math.Sin(t) * temp.y;
@@ -490,7 +490,7 @@ namespace SolraTec
 						Vector3 temp = vertices[n];
 						temp.y -= eyeROri.y ;
 						temp.z -= eyeROri.z ;
-						s = attributeProgress[f] * 2f - 1.0f;
+						s = attributeProgress[nIdx] * 2f - 1.0f;
 							float angle ;
 						if( s > 0 ){
 							angle = s * pi / 18;
@@ -518,7 +518,7 @@ namespace SolraTec
 						Vector3 temp = vertices[n];
 						temp.x -= eyeROri.x;
 						temp.y -= eyeROri.y;
-						t = (attributeProgress[f] * 2f - 1.0f) * pi/9;
+						t = (attributeProgress[nIdx] * 2f - 1.0f) * pi/9;
 						
 						float oldX = temp.x;
 						temp.x = (float)Math.Cos(t) * temp.x + (float)Math.Sin(t) * temp.y;
@@ -541,7 +541,7 @@ namespace SolraTec
 						temp.z -= teethUpperOri.z ;
 						// Teeth open by progress * pi/18, so progress 1 turns them 10 degrees.
 						// Unlike the eyes, no offset is applied, so 0 means closed.
-						float angle = (attributeProgress[f] ) * pi/18;
+						float angle = (attributeProgress[nIdx] ) * pi/18;
 						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
 						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
@@ -561,7 +561,7 @@ namespace SolraTec
 						Vector3 temp = vertices[n];
 						temp.y -= teethLowerOri.y ;
 						temp.z -= teethLowerOri.z ;
-						float angle = (attributeProgress[f] ) * pi/18;
+						float angle = (attributeProgress[nIdx] ) * pi/18;
 						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
 						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
@@ -583,7 +583,7 @@ namespace SolraTec
 						// jaw.
 						temp.y -= teethLowerOri.y ;
 						temp.z -= teethLowerOri.z ;
-						float angle = (attributeProgress[f] ) * pi/18;
+						float angle = (attributeProgress[nIdx] ) * pi/18;
 						float oldY = temp.y;
 						temp.y = (float)Math.Cos(angle) * temp.y + (float)Math.Sin(angle) * temp.z;
 						temp.z = -(float)Math.Sin(angle) * oldY + (float)Math.Cos(angle) * temp.z;
@@ -618,7 +618,7 @@ namespace SolraTec
 							// Offsets whose index is past the skin's vertex count are ignored, so
 							// a morph file made for a different mesh cannot write out of range.
 							if( temp.originalIndex < vertices.Length ){
-								vertices[temp.originalIndex] += (temp.position * attributeProgress[f]);
+								vertices[temp.originalIndex] += (temp.position * attributeProgress[nIdx]);
 							}
 							index++;
 						}
@@ -719,8 +719,8 @@ namespace SolraTec
 				
 				for( int i = 0 ; i < strfacenamearr.Length ; i ++ ){
 					string str = strfacenamearr[i].ToString();
-					int rachble = int.Parse(morphDict[str]);
-					attributeProgress[ rachble ] = 0;
+					int nIdx = int.Parse(morphDict[str]);
+					attributeProgress[ nIdx ] = 0;
 				}
 				facenamearr = string.Empty;
 			
@@ -976,7 +976,7 @@ namespace SolraTec
 			
 
 		// Eye and teeth files carry one more scaled point after the vertices. It replaces the
-		// pivot that MateriaNumber set for that feature.
+		// pivot that SetDefaultPivots set for that feature.
 		if( featureName == "eyeL" ){
 		//新加的坐标原点数据。。。。。后台可根据这个来做表情替换
 			eyeLOri.x = br.ReadSingle()/morphDivide; 

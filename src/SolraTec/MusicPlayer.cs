@@ -148,10 +148,10 @@ namespace SolraTec
                 case "class_cloth":
                     if (obj != null)
                     {
-                        string getAnimatorName = AnimatorPlay.clothsAnimatorName;
+                        string animatorName = AnimatorPlay.clothsAnimatorName;
                         // No voice line plays while the model is in either standby T-pose
                         // animation.
-                        if (getAnimatorName != "Girl_Anim_Standby_Tpose" && getAnimatorName != "Man_Anim_Standby_Tpose")
+                        if (animatorName != "Girl_Anim_Standby_Tpose" && animatorName != "Man_Anim_Standby_Tpose")
                         {
                             // A new Random is made on each call. Calls made very close together
                             // can get the same seed and pick the same line.
@@ -160,13 +160,13 @@ namespace SolraTec
                             // folded into 7 below, so male lines use 1 to 7 and 7 comes up twice
                             // as often.
                             int randomNumber = r.Next(1, 9);
-                            string clothsAnimatorName = obj.name + "_" + randomNumber;
-                            if (clothsAnimatorName == "Male_8")
+                            string clipName = obj.name + "_" + randomNumber;
+                            if (clipName == "Male_8")
                             {
-                                clothsAnimatorName = "Male_7";
+                                clipName = "Male_7";
                             }
                             MusicPlayer mp = (MusicPlayer)GameObject.Find("Audio").GetComponent(typeof(MusicPlayer));
-                            AudioFilePlay(mp.SoundCloths, clothsAnimatorName, false);
+                            AudioFilePlay(mp.SoundCloths, clipName, false);
                         }
                     }
                     break;
