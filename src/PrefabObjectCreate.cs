@@ -104,9 +104,8 @@ public class PrefabObjectCreate : MonoBehaviour {
             Destroy(GameObject.Find(prefab));
             fag = string.Empty;
             //创建新的光
-            string str = "Light";
-            GameObject temp = (GameObject)Resources.Load(str + "/" + prefab, typeof(GameObject));
-            GameObject clone = Instantiate(temp) as GameObject;
+            GameObject prefabObj = (GameObject)Resources.Load("Light/" + prefab, typeof(GameObject));
+            GameObject clone = Instantiate(prefabObj) as GameObject;
             clone.name = prefab;
         }
     }

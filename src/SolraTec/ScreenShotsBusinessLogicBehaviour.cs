@@ -35,7 +35,7 @@ namespace SolraTec
                 Debug.Log( "sdsss" + fileName );
                 int destx = int.Parse( rectValue[0].ToString() );
                 int desty = int.Parse( rectValue[1].ToString() );
-                int with = int.Parse( rectValue[2].ToString() );
+                int width = int.Parse( rectValue[2].ToString() );
                 int height = int.Parse( rectValue[3].ToString() );
                 GameObject objImage = GameObject.Find( "Plane" );
                 // Hides the background plane and the GUI so the capture shows only the model.
@@ -43,10 +43,10 @@ namespace SolraTec
                 GUISkinStyle.capdiaplay = false;
                 // ReadPixels has to run after this frame has finished rendering.
                 yield return new WaitForEndOfFrame();//Texture2D类型要声明一下
-                Texture2D tex = new Texture2D( with, height, TextureFormat.ARGB32, false );
-                tex.ReadPixels( new Rect( destx, desty, with, height ), 0, 0 );
-                Texture2D texs = new Texture2D( with, height );
-                for ( int i = 0; i < with; i++ )
+                Texture2D tex = new Texture2D( width, height, TextureFormat.ARGB32, false );
+                tex.ReadPixels( new Rect( destx, desty, width, height ), 0, 0 );
+                Texture2D maskedTex = new Texture2D( width, height );
+                for ( int i = 0; i < width; i++ )
                 {
                     for ( int j = 0; j < height; j++ )
                     {
@@ -57,19 +57,19 @@ namespace SolraTec
                         if ( c.r != 1 )
                         {
                             c.a = 1;
-                            texs.SetPixel( i, j, c );
+                            maskedTex.SetPixel( i, j, c );
                         }
                         else
                         {
-                            texs.SetPixel( i, j, c );
+                            maskedTex.SetPixel( i, j, c );
                         }
                     }
                 }
                 tex.Apply();
-                byte[] bytes = texs.EncodeToPNG();
+                byte[] bytes = maskedTex.EncodeToPNG();
                 File.WriteAllBytes( fileName + ".png", bytes );
                 Destroy( tex );
-                Destroy( texs );
+                Destroy( maskedTex );
                 objImage.SetActive( true );
                 GUISkinStyle.capdiaplay = true;
             }
