@@ -316,10 +316,10 @@ namespace SolraTec
         /// <param name="paraDic">1低光照，其他标准光</param>
         public void ChangeLight( Dictionary<string, string> paraDic )
         {
-            string boonValue = paraDic["Value"];
+            string lightValue = paraDic["Value"];
             // Only "1" selects low light. The flag is kept so that ChangeSceneSet applies it on
             // the next scene load.
-            if ( boonValue == "1" )
+            if ( lightValue == "1" )
             {
                 bolLightType = true;
             }

@@ -5,14 +5,14 @@ namespace SolraTec
 {
     public class ModelConfig : MonoBehaviour
     {
-        public static string GetCompontDisplay(int strInt,string strShoe,string sex)
+        public static string GetCompontDisplay(int partIndex,string strShoe,string sex)
         {
 
             string childrenname = string.Empty;
             if (sex == "Female")////女生部位控制///
             {
-                string ss2=string.Empty;
-                switch (strInt)
+                string hidename=string.Empty;
+                switch (partIndex)
                 {
                     case 1:
                         childrenname="neck";
@@ -73,44 +73,44 @@ namespace SolraTec
                         if(strShoe=="0")
                         {
                             childrenname="foot_heel_front_left";
-                            ss2="foot_front_left";
+                            hidename="foot_front_left";
                         }else
                         {
                             childrenname="foot_front_left";
-                            ss2="foot_heel_front_left";
+                            hidename="foot_heel_front_left";
                         }
                         break;
                     case 20:
                         if(strShoe=="0")
                         {
                             childrenname="foot_heel_front_right";
-                            ss2="foot_front_right";
+                            hidename="foot_front_right";
                         }else
                         {
                             childrenname="foot_front_right";
-                            ss2="foot_heel_front_right";
+                            hidename="foot_heel_front_right";
                         }
                         break;
                     case 21:
                         if(strShoe=="0")
                         {
                             childrenname="foot_heel_behind_left";
-                            ss2="foot_behind_left";
+                            hidename="foot_behind_left";
                         }else
                         {
                             childrenname="foot_behind_left";
-                            ss2="foot_heel_behind_left";
+                            hidename="foot_heel_behind_left";
                         }
                         break;
                     case 22:
                         if(strShoe=="0")
                         {
                             childrenname="foot_heel_behind_right";
-                            ss2="foot_behind_right";
+                            hidename="foot_behind_right";
                         }else
                         {
                             childrenname="foot_behind_right";
-                            ss2="foot_heel_behind_right";
+                            hidename="foot_heel_behind_right";
                         }
                         break;
 
@@ -118,19 +118,19 @@ namespace SolraTec
                         childrenname="null";
                         break;
                 }
-                if(ss2!=string.Empty)
+                if(hidename!=string.Empty)
                 {
-                    if(CreateCloth.displayComponent.ContainsKey(ss2))
+                    if(CreateCloth.displayComponent.ContainsKey(hidename))
                     {
-                        CreateCloth.displayComponent[ss2].SetActive(false);
+                        CreateCloth.displayComponent[hidename].SetActive(false);
                     }else
                     {
-                        GameObject temp_gameObj=GameObject.Find(ss2);
+                        GameObject temp_gameObj=GameObject.Find(hidename);
                         if(temp_gameObj!=null)
                         {
                             temp_gameObj.SetActive(false);
-                            CreateCloth.displayComponent.Remove(ss2);
-                            CreateCloth.displayComponent.Add(ss2,temp_gameObj);
+                            CreateCloth.displayComponent.Remove(hidename);
+                            CreateCloth.displayComponent.Add(hidename,temp_gameObj);
                             CreateCloth.allCompentlist.Remove(temp_gameObj);
                             CreateCloth.allCompentlist.Add(temp_gameObj);
 
@@ -141,7 +141,7 @@ namespace SolraTec
 
             }else
             {
-                switch (strInt)
+                switch (partIndex)
                 {
                     case 1:
                         childrenname="neck";
