@@ -93,16 +93,16 @@ public class PrefabObjectCreate : MonoBehaviour {
 
 		
 		
-	public static void CreatePrefab(string prefab,string fag)
+	public static void CreatePrefab(string prefab,string prefabType)
     {
 	
 
-        if(fag == "light")
+        if(prefabType == "light")
         {
             //删除背景中的光
             Destroy(GameObject.Find("Light"));
             Destroy(GameObject.Find(prefab));
-            fag = string.Empty;
+            prefabType = string.Empty;
             //创建新的光
             GameObject prefabObj = (GameObject)Resources.Load("Light/" + prefab, typeof(GameObject));
             GameObject clone = Instantiate(prefabObj) as GameObject;

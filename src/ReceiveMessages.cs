@@ -450,22 +450,20 @@ public class ReceiveMessages:MonoBehaviour
 		bodyinfo = ModelJson.GetJsonInfo(path);
 
 		// Description layout (GetModelJson.GetJsonInfo): [0] body name ("Female"/"Male"), [1] head
-		// model folder, [2] bone bundle path, then entries "bundlePath;partName". The two locals
-		// below hold [1] and [2] under each other's names, and the call hands each to the matching
-		// parameter. An empty or "null" body name cancels the load, and empty or "null" parts are
-		// skipped.
-		string[] str1 = bodyinfo.ToArray();
-		str = str1[0].ToString();
-		string BonePath = str1[1].ToString();
-		string headModelPath = str1[2].ToString();
+		// model folder, [2] bone bundle path, then entries "bundlePath;partName". An empty or "null"
+		// body name cancels the load, and empty or "null" parts are skipped.
+		string[] infoArr = bodyinfo.ToArray();
+		str = infoArr[0].ToString();
+		string headModelPath = infoArr[1].ToString();
+		string BonePath = infoArr[2].ToString();
 		if((!string.IsNullOrEmpty(str))&&(str != "null")){
-			for(int i = 3; i<str1.Length;i++){
-				string str2 = str1[i].ToString();
-				if((!string.IsNullOrEmpty(str2))&&(str2 != "null")){
-					bodyList.Add(str2);
+			for(int i = 3; i<infoArr.Length;i++){
+				string part = infoArr[i].ToString();
+				if((!string.IsNullOrEmpty(part))&&(part != "null")){
+					bodyList.Add(part);
 				}
 			}
-            StartCoroutine(generateBones(bodyList, BonePath, str, headModelPath));
+            StartCoroutine(generateBones(bodyList, headModelPath, str, BonePath));
 		}
 	}
 	//换装结束
@@ -511,9 +509,8 @@ public class ReceiveMessages:MonoBehaviour
 		// bodyList.Count.
 		if((bodyList != null)&&(materials != null)){
 			bool bol = true;
-			int num = 0;
-			num = combineInstances.Count(ci => ci.subMeshIndex == 0) + hairCount + eyeglassesCount;
-			if(bodyList.Count == num&&num!=0){
+			int partCount = combineInstances.Count(ci => ci.subMeshIndex == 0) + hairCount + eyeglassesCount;
+			if(bodyList.Count == partCount&&partCount!=0){
 				foreach(string s in bodyList){
 					if(s != null){
 						string[] bodys=s.Split(';');
@@ -1915,23 +1912,23 @@ public class ReceiveMessages:MonoBehaviour
 	/// <summary>
 	/// 添加动画文件
 	/// </summary>
-	public static void CreatePrefab(string prefab,string fag){
+	public static void CreatePrefab(string prefab,string prefabType){
 		// Both flags remove the current scene lights before the prefab is added; they never parent
 		// it.
-		if(fag == "poselight"){
+		if(prefabType == "poselight"){
 			GameObject.Destroy(GameObject.Find("Light_pose_1_3"));
 			GameObject.Destroy(GameObject.Find("Light_pose_2"));
 			GameObject.Destroy(GameObject.Find("Light_pose_4"));
-			fag = string.Empty;
+			prefabType = string.Empty;
 		}
-		if(fag == "light"){
+		if(prefabType == "light"){
 			string LoadedLevelName = Application.loadedLevelName;
 			if(LoadedLevelName == "class_pose"){
 				GameObject.Destroy(GameObject.Find("Light_pose_1_3"));
 			}else{
 				GameObject.Destroy(GameObject.Find("Light"));
 			}
-			fag = string.Empty;
+			prefabType = string.Empty;
 		}
 
 		// The prefab is loaded from Resources/Animator and named after itself so the caller can
@@ -1939,10 +1936,10 @@ public class ReceiveMessages:MonoBehaviour
 		GameObject lg = (GameObject)Resources.Load ("Animator/"+prefab, typeof(GameObject));//加载Prefab
 		GameObject lgo = Instantiate (lg) as GameObject;//克隆Prefab
 		lgo.name = prefab;//名字改为预设名(后面用它加载animator component)
-		if( fag == "Male" || fag == "Female" )
+		if( prefabType == "Male" || prefabType == "Female" )
 		{
-			lgo.transform.parent=GameObject.Find(fag).transform;
-			fag = string.Empty;
+			lgo.transform.parent=GameObject.Find(prefabType).transform;
+			prefabType = string.Empty;
 		}
 	}
 
