@@ -193,10 +193,8 @@ public class CreateCloth : MonoBehaviour
     /// </summary>
     private void AttachmentEvent(string configattachment, Dictionary<string, string> attachmentlist)
     {
-        string[] attachmentarrold = null;
-        string[] attachmentarr = null;
-        attachmentarrold = oldconfigattachment.Split(',');
-        attachmentarr = configattachment.Split(',');
+        string[] attachmentarrold = oldconfigattachment.Split(',');
+        string[] attachmentarr = configattachment.Split(',');
         // The literal "null" is the reset state that DeleteOldCloths sets. Both it and an empty
         // string mean there is no earlier configuration to compare against.
         if (oldconfigattachment != "null" && !string.IsNullOrEmpty(oldconfigattachment))
@@ -204,8 +202,7 @@ public class CreateCloth : MonoBehaviour
             for (int i = 0; i < attachmentarrold.Length; i++)
             {
                 string oldtypekey = attachmentarrold[i].ToString();
-                bool iscontains = false;
-                iscontains = attachmentarr.Contains(oldtypekey);
+                bool iscontains = attachmentarr.Contains(oldtypekey);
                 if (!iscontains)
                 {
                     GameObject delObj = GameObject.Find(oldtypekey);
@@ -222,8 +219,7 @@ public class CreateCloth : MonoBehaviour
             for (int i = 0; i < attachmentarr.Length; i++)
             {
                 string typekey = attachmentarr[i].ToString();
-                bool iscontains = false;
-                iscontains = attachmentarrold.Contains(typekey);
+                bool iscontains = attachmentarrold.Contains(typekey);
                 if (!iscontains)
                 {
                     if (attachmentlist.ContainsKey(typekey))
@@ -266,8 +262,7 @@ public class CreateCloth : MonoBehaviour
             for (int i = 0; i < kindofclothsarrold.Length; i++)
             {
                 typekey = kindofclothsarrold[i].ToString();
-                bool iscontains = false;
-                iscontains = kindofclothsarr.Contains(typekey);
+                bool iscontains = kindofclothsarr.Contains(typekey);
                 if (!iscontains)
                 {                  
                     GameObject delObj = GameObject.Find(typekey);
@@ -293,8 +288,7 @@ public class CreateCloth : MonoBehaviour
             for (int i = 0; i < kindofclothsarr.Length; i++)
             {
                 typekey = kindofclothsarr[i].ToString();
-                bool iscontains = false;
-                iscontains = kindofclothsarrold.Contains(typekey);
+                bool iscontains = kindofclothsarrold.Contains(typekey);
                 if (!iscontains)
                 {
                     if (clothlist.ContainsKey(typekey))
@@ -330,11 +324,11 @@ public class CreateCloth : MonoBehaviour
     /// </summary>
     void UnderwearCloth(GameObject obj,string str)
     {
-        Texture2D tt = (Texture2D)Resources.Load("texture/" + currentModle.name + "_" + str);
-        if(tt!=null)
+        Texture2D texture = (Texture2D)Resources.Load("texture/" + currentModle.name + "_" + str);
+        if(texture!=null)
         {
             SkinnedMeshRenderer smr = obj.GetComponent<SkinnedMeshRenderer>();
-            smr.material.mainTexture = tt;
+            smr.material.mainTexture = texture;
         }
     }
 
@@ -356,11 +350,10 @@ public class CreateCloth : MonoBehaviour
             if (onlynumber != ",")
             {
                 int oldnumber = int.Parse(onlynumber);
-                string newstr = "0";
-                newstr = a[k].ToString();
+                string newstr = a[k].ToString();
                 int newnumber = int.Parse(newstr);
-                int xornumber = oldnumber & newnumber;
-                r = r + System.Convert.ToString(xornumber);               
+                int andnumber = oldnumber & newnumber;
+                r = r + System.Convert.ToString(andnumber);               
             }
             else
             {
@@ -1024,7 +1017,7 @@ public class CreateCloth : MonoBehaviour
         // A 1×1 placeholder. LoadImage resizes it to the decoded image.
         Texture2D tex = new Texture2D(1, 1);
         tex.LoadImage(image);
-        smr.materials[0].mainTexture = tex as Texture;
+        smr.materials[0].mainTexture = tex;
         imageFile.Close();
         imageFile.Dispose();
     }
@@ -1052,34 +1045,34 @@ public class CreateCloth : MonoBehaviour
         for (int i = 0; i < vertCount; i++)
         {
             Vector3 vecNow;
-            vecNow.x = (float)br.ReadSingle() / factor;
-            vecNow.y = (float)br.ReadSingle() / factor;
-            vecNow.z = (float)br.ReadSingle() / factor;
+            vecNow.x = br.ReadSingle() / factor;
+            vecNow.y = br.ReadSingle() / factor;
+            vecNow.z = br.ReadSingle() / factor;
             vertArray[i] = vecNow;
         }
         if (featureName == "eyeL")
         {
-            eyeLOri.x = (float)br.ReadSingle() / factor;
-            eyeLOri.y = (float)br.ReadSingle() / factor;
-            eyeLOri.z = (float)br.ReadSingle() / factor;
+            eyeLOri.x = br.ReadSingle() / factor;
+            eyeLOri.y = br.ReadSingle() / factor;
+            eyeLOri.z = br.ReadSingle() / factor;
         }
         if (featureName == "eyeR")
         {
-            eyeROri.x = (float)br.ReadSingle() / factor;
-            eyeROri.y = (float)br.ReadSingle() / factor;
-            eyeROri.z = (float)br.ReadSingle() / factor;
+            eyeROri.x = br.ReadSingle() / factor;
+            eyeROri.y = br.ReadSingle() / factor;
+            eyeROri.z = br.ReadSingle() / factor;
         }
         if (featureName == "teethUpper")
         {
-            teethUpperOri.x = (float)br.ReadSingle() / factor;
-            teethUpperOri.y = (float)br.ReadSingle() / factor;
-            teethUpperOri.z = (float)br.ReadSingle() / factor;
+            teethUpperOri.x = br.ReadSingle() / factor;
+            teethUpperOri.y = br.ReadSingle() / factor;
+            teethUpperOri.z = br.ReadSingle() / factor;
         }
         if (featureName == "teethLower")
         {
-            teethLowerOri.x = (float)br.ReadSingle() / factor;
-            teethLowerOri.y = (float)br.ReadSingle() / factor;
-            teethLowerOri.z = (float)br.ReadSingle() / factor;
+            teethLowerOri.x = br.ReadSingle() / factor;
+            teethLowerOri.y = br.ReadSingle() / factor;
+            teethLowerOri.z = br.ReadSingle() / factor;
         }
         workingMesh.vertices = vertArray;
         br.Close();

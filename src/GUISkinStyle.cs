@@ -37,8 +37,8 @@ public class GUISkinStyle : MonoBehaviour {
             GUI.skin = myskin;//皮肤
             // Scale factor from the 1024x768 layout; on a 2048x1536 screen x and y are 2, so a
             // 110x50 button becomes 220x100.
-            float x = (float)screenW / 1024;  //订制皮肤的宽度
-            float y = (float)screenH / 768;      //订制皮肤的高度
+            float x = screenW / 1024;  //订制皮肤的宽度
+            float y = screenH / 768;      //订制皮肤的高度
             // RepeatButton returns true on every frame it is held, so the same message is sent
             // again each frame while pressed.
             if (GUI.RepeatButton(new Rect(902 * x, 236 * y, 110 * x, 50 * y), " ", "Custom0"))

@@ -916,8 +916,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file.Exists) {
 			print ("Error");
 		}
-		StreamReader sr = null;
-		sr = File.OpenText(path + "//" + fileName);
+		StreamReader sr = File.OpenText(path + "//" + fileName);
 
 		string s = sr.ReadLine();
 		for (ushort ii = 0; ii < 171; ii++) {
@@ -1000,8 +999,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file1.Exists) {
 			print ("Error");
 		}
-		StreamReader sr1 = null;
-		sr1 = File.OpenText(path + "//" + InIndexOrderFile);
+		StreamReader sr1 = File.OpenText(path + "//" + InIndexOrderFile);
 
 		string[] u3dFaceU3dPartsIdx = new string[nVertices];
 		for (int i = 0; i < nVertices; i++) {
@@ -1042,7 +1040,7 @@ public class MorphTargets : MonoBehaviour {
 		binaryWriter.Write(attributes.Length);
 		binaryWriter.Write((UInt16)nVertices);
 		for (UInt16 i = 0; i < nVertices; i++) {
-			binaryWriter.Write((UInt16)i);
+			binaryWriter.Write(i);
 			
 			string[] vertexSplit = vertexOri[int.Parse(u3dFaceU3dPartsIdx[i])].Split(new char[] {' '});
 			float x = -float.Parse(vertexSplit[1]);
@@ -1116,8 +1114,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file.Exists) {
 			print ("Error");
 		}
-		StreamReader sr = null;
-		sr = File.OpenText(path + "//" + fileName);
+		StreamReader sr = File.OpenText(path + "//" + fileName);
 		
 		string s = sr.ReadLine();
 		int nAttr = int.Parse(s);
@@ -1172,8 +1169,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file.Exists) {
 			print ("Error");
 		}
-		StreamReader sr = null;
-		sr = File.OpenText(path + "//" + fileName);
+		StreamReader sr = File.OpenText(path + "//" + fileName);
 
 		string s = sr.ReadLine();
 		int nAnim = int.Parse(s);
@@ -1299,8 +1295,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file.Exists) {
 			print ("Error");
 		}
-		StreamReader sr = null;
-		sr = File.OpenText(filepath + "//" + name + "VAndNOri.txt");
+		StreamReader sr = File.OpenText(filepath + "//" + name + "VAndNOri.txt");
 
 		int n1 = int.Parse(sr.ReadLine());
 		
@@ -1315,8 +1310,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file1.Exists) {
 			print ("Error");
 		}
-		StreamReader sr1 = null;
-		sr1 = File.OpenText(filepath + "//" + name + "VertexesAndNormals.txt");
+		StreamReader sr1 = File.OpenText(filepath + "//" + name + "VertexesAndNormals.txt");
 
 		StreamWriter sw;
 		FileInfo file2 = new FileInfo(filepath + "//" + name + "U3dMainIdx.txt");
@@ -1369,8 +1363,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file.Exists) {
 			print ("Error");
 		}
-		StreamReader sr = null;
-		sr = File.OpenText(filepath + "//" + name + "VAndNOri.txt");
+		StreamReader sr = File.OpenText(filepath + "//" + name + "VAndNOri.txt");
 
 		int n1 = int.Parse(sr.ReadLine());
 		
@@ -1385,8 +1378,7 @@ public class MorphTargets : MonoBehaviour {
 		if (!file1.Exists) {
 			print ("Error");
 		}
-		StreamReader sr1 = null;
-		sr1 = File.OpenText(filepath + "//" + name + "VertexesAndNormals.txt");
+		StreamReader sr1 = File.OpenText(filepath + "//" + name + "VertexesAndNormals.txt");
 
 		StreamWriter sw;
 		FileInfo file2 = new FileInfo(filepath + "//" + name + "ObjMainIdx.txt");

@@ -1108,11 +1108,11 @@ public class ReceiveMessages:MonoBehaviour
 		if(currentRunningModle != null){
 			bolanimdown = false;
 			if(isClothsMusic == true){
-				System.Random gg = new System.Random();//随机播放音乐
+				System.Random r = new System.Random();//随机播放音乐
 				// Next(1,9) returns 1 to 8; for the male body 8 is moved to 7, so male tracks are
 				// 1 to 7.
-				int str = gg.Next(1,9);
-				clothsMusic = currentRunningModle.name+"_"+str;
+				int randomNumber = r.Next(1,9);
+				clothsMusic = currentRunningModle.name+"_"+randomNumber;
 				if(clothsMusic == "Male_8"){
 					clothsMusic = "Male_7";
 				}
@@ -1324,10 +1324,9 @@ public class ReceiveMessages:MonoBehaviour
 	/// Update.
 	/// </summary>
 	private IEnumerator generatechild(string path, string gbName, string headModelPath, string parentclass){
-		bool bol=true;
 		// false means a part with the same file name was loaded last time on the same skeleton, so
 		// the cached instance in Instanceslist is reused.
-		bol=GetPathLIst(path,gbName);
+		bool bol=GetPathLIst(path,gbName);
 		// Hair and glasses load under a "new" name so the old instance stays visible until Update
 		// swaps them and renames the new one.
 		if(gbName == "hairstyle"){
