@@ -202,12 +202,12 @@ public class AnimatorPlay :MonoBehaviour{
 				oldannimaitonNames = annimaitonNames;
 				for(int i=0; i< CreateCloth.respawns.Length; i++)
 	            {
-	               GameObject parentHair = CreateCloth.respawns[i].gameObject;
-					if(parentHair != null)
+	               GameObject headObj = CreateCloth.respawns[i].gameObject;
+					if(headObj != null)
 					{
-	                    if(parentHair.name == "B_head" || parentHair.name == "G_head")
+	                    if(headObj.name == "B_head" || headObj.name == "G_head")
 					    {
-	                      animationObj = (Animation)parentHair.GetComponent(typeof(Animation));
+	                      animationObj = (Animation)headObj.GetComponent(typeof(Animation));
 							if(animationObj.IsPlaying(annimaitonNames))
 							{
 	                          annimaitonTime = animationObj[annimaitonNames].normalizedTime;

@@ -125,9 +125,9 @@ public class ReceiveMessages:MonoBehaviour
 	public void SendMessage(string parms)
 	{
 		Dictionary<string,string> paraDic=new Dictionary<string,string>();
-		string[] str = parms.Split (';');
-		foreach(string s in str){
-			string[] paras = s.Split (new char[]{'='}, 2);
+		string[] parmsList = parms.Split (';');
+		foreach(string parmsInfo in parmsList){
+			string[] paras = parmsInfo.Split (new char[]{'='}, 2);
 			string key = paras[0];
 			string value = paras[1];
 			paraDic.Add(key,value);
