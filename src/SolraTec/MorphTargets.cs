@@ -244,17 +244,17 @@ namespace SolraTec
 		//设置值为0
 		public void SetMorphParamsZero(){
 
-			string facenamearr = string.Empty;
+			string faceAnimNames = string.Empty;
 			if (CreateCloth.currentModle.name == "Female")
 			{
-				facenamearr = faceAnimName_G;
+				faceAnimNames = faceAnimName_G;
 			}
 			else
 			{
-				facenamearr = faceAnimName_M;
+				faceAnimNames = faceAnimName_M;
 			}
-			if( facenamearr != string.Empty ){
-				string[] strfacenamearr = facenamearr.Split(';');
+			if( faceAnimNames != string.Empty ){
+				string[] strfacenamearr = faceAnimNames.Split(';');
 			
 			for( int i = 0 ; i < strfacenamearr.Length ; i ++ ){
 				string[] strfacenamePoints = strfacenamearr[i].Split(',');
